@@ -56,6 +56,89 @@ internal abstract partial class BusinessType : IDisposable
     }
 
     /// <summary>
+    /// Finds the host's type by uri or registers it. Only a newly registered type (_isCreated)
+    /// gets the variations, the context commands and the handlers, so each host type is joined
+    /// once and listed once in Component.businessTypes.
+    /// </summary>
+    protected void RegisterBusinessType(string uri, string connectionUri, string imagePath)
+    {
+        _connectionUri = connectionUri;
+        _businessType = GetBusinessType(uri);
+        _isCreated = _businessType == null;
+        if (_isCreated)
+        {
+            _businessType = _application.BusinessTypeRegistry.Add(uri, imagePath);
+        }
+        _dataContainerDefinition = _businessType.DataContainerDefinition;
+        _customPropertiesDefinition = _dataContainerDefinition.CustomPropertiesDefinition;
+
+        if (_isCreated)
+        {
+            string path = _application.GetPath(MmDirectory.mmDirectoryApplication);
+            AddVariation(DatabaseLinker.UriBusinessTypeVariationNew, path + DatabaseLinker.ImagePathBusinessTypeVariationNew, Resources.BusinessTypeVariationNewToolTip);
+            AddVariation(DatabaseLinker.UriBusinessTypeVariationRead, path + DatabaseLinker.ImagePathBusinessTypeVariationRead, Resources.BusinessTypeVariationReadToolTip);
+            AddVariation(DatabaseLinker.UriBusinessTypeVariationOutOfDate, path + DatabaseLinker.ImagePathBusinessTypeVariationOutOfDate, Resources.BusinessTypeVariationOutOfDateToolTip);
+            AddVariation(DatabaseLinker.UriBusinessTypeVariationOrphan, path + DatabaseLinker.ImagePathBusinessTypeVariationOrphan, Resources.BusinessTypeVariationOrphanToolTip);
+            AddVariation(DatabaseLinker.UriBusinessTypeVariationDeleted, path + DatabaseLinker.ImagePathBusinessTypeVariationDeleted, Resources.BusinessTypeVariationDeletedToolTip);
+            AddVariation(DatabaseLinker.UriBusinessTypeVariationNoConnection, path + DatabaseLinker.ImagePathBusinessTypeVariationNoConnection, Resources.BusinessTypeVariationNoConnectionToolTip);
+
+            AddContextCommand(DatabaseLinker.UriCommandEdit, 0);
+            AddContextCommand(DatabaseLinker.UriCommandInfo, 1);
+            AddContextCommand(DatabaseLinker.UriCommandDisconnect, 2);
+            AddContextCommand(DatabaseLinker.UriCommandConvert, 3);
+
+            _businessType.BusinessTopicAdded += new BusinessTypeTopicEventHandler(_businessType_BusinessTopicAdded);
+            _businessType.Refresh += new BusinessTypeTopicEventHandler(_businessType_Refresh);
+            _dataContainerDefinition.StartEditor += new StartEditorEventHandler(_dataContainerDefinition_StartEditor);
+            _dataContainerDefinition.SubmitEditor += new SubmitEditorEventHandler(_dataContainerDefinition_SubmitEditor);
+            _customPropertiesDefinition.CanDefineProperties += new CanDefinePropertiesEventHandler(_customPropertiesDefinition_CanDefineProperties);
+            _customPropertiesDefinition.CanShowBasicOrAllProperties += new CanShowBasicOrAllPropertiesEventHandler(_customPropertiesDefinition_CanShowBasicOrAllProperties);
+
+            Component.businessTypes.Add(this);
+        }
+    }
+
+    /// <summary>
+    /// True when the connection the topic names is known. A topic without it is marked with the
+    /// no-connection variation, and the mark is taken off again once the connection is back;
+    /// showWarning also tells the user.
+    /// </summary>
+    public static bool CheckConnection(Topic topic, bool showWarning)
+    {
+        bool hasConnection = Connection.GetConnection(Utility.GetAttributeValue(topic, DatabaseLinker.AttributeConnectionUri)) != null;
+        _topic = topic;
+        if (!hasConnection)
+        {
+            Transaction transaction = topic.Document.NewTransaction(Resources.TransactionBusinessType);
+            transaction.Execute += new TransactionExecuteEventHandler(transaction_SetBusinessTypeNoConnection_Execute);
+            transaction.Start();
+            if (showWarning)
+            {
+                Utility.ShowWarning(Resources.ErrorConnectionNotFound);
+            }
+        }
+        else if (topic.BusinessTopic.BusinessTypeVariationUri == DatabaseLinker.UriBusinessTypeVariationNoConnection)
+        {
+            Transaction transaction = topic.Document.NewTransaction(Resources.TransactionBusinessType);
+            transaction.Execute += new TransactionExecuteEventHandler(transaction_SetBusinessTypeEmpty_Execute);
+            transaction.Start();
+        }
+        return hasConnection;
+    }
+
+    /// <summary>
+    /// Unregisters the host's type when this object registered it.
+    /// </summary>
+    public virtual void Dispose()
+    {
+        if (_isCreated)
+        {
+            _application.BusinessTypeRegistry.Remove(_businessType.Uri);
+        }
+        Utility.Release(_businessType);
+    }
+
+    /// <summary>
     /// Builds an identity from the primary-key flag, the connection id and a hash of the column
     /// layout, so tables with the same columns share one topic type. Key columns and byte, sbyte
     /// and byte[] columns are left out. Each column adds "Name/" or "Name/Basic/", so marking a
@@ -309,6 +392,19 @@ internal abstract partial class BusinessType : IDisposable
 
     protected virtual void _businessType_BusinessTopicAdded(Document pDocument, Topic pTopic)
     {
+    }
+
+    protected virtual void _businessType_Refresh(Document pDocument, Topic pTopic)
+    {
+    }
+
+    protected virtual void _dataContainerDefinition_SubmitEditor(Topic pTopic)
+    {
+    }
+
+    protected virtual void _customPropertiesDefinition_CanShowBasicOrAllProperties(out bool pCanShowBasicOrAllProperties)
+    {
+        pCanShowBasicOrAllProperties = true;
     }
 
     /// <summary>

@@ -24,6 +24,25 @@ namespace DatabaseLinker
         }
         #endregion
 
+        #region PUBLIC MEMBER METHODS
+        /// <summary>
+        /// Registers the one offline type; a newly registered type takes its properties from the
+        /// topic's current ones.
+        /// </summary>
+        /// <param name="topic">the topic that goes offline</param>
+        public void CreateBusinessType(Topic topic)
+        {
+            RegisterBusinessType(DatabaseLinker.UriBusinessTypeOffline, Utility.GetAttributeValue(topic, DatabaseLinker.AttributeConnectionUri),
+                _application.GetPath(MmDirectory.mmDirectoryApplication) + DatabaseLinker.ImagePathBusinessTypeOffline);
+
+            if (_isCreated)
+            {
+                _businessType.ToolTip = Properties.Resources.BusinessTypeOfflineToolTip;
+                AddAttributes(topic);
+            }
+        }
+        #endregion
+
         #region EVENT HANDLERS
         /// <summary>
         /// An offline topic keeps its last stored data as properties from AttributeData, but all
@@ -44,7 +63,7 @@ namespace DatabaseLinker
         /// <summary>
         /// Always reports true for this type.
         /// </summary>
-        private void _customPropertiesDefinition_CanShowBasicOrAllProperties(out bool pCanShowBasicOrAllProperties)
+        protected override void _customPropertiesDefinition_CanShowBasicOrAllProperties(out bool pCanShowBasicOrAllProperties)
         {
             pCanShowBasicOrAllProperties = true;
         }

@@ -3,6 +3,7 @@ using Elnerex.MindManager.Interop;
 using System.Data;
 using System.IO;
 using Elnerex;
+using static DatabaseLinker.DatabaseLinker;
 
 
 namespace DatabaseLinker
@@ -18,13 +19,63 @@ namespace DatabaseLinker
 
         public BusinessTypeRelation(Topic topic)
         {
-            CreateBusinessType(topic.BusinessTopic.BusinessTypeUri, (String) topic.GetAttributes(Uri).GetAttributeValue(AttributeConnectionUri));
+            CreateBusinessType(topic.BusinessTopic.BusinessTypeUri, (String) topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeConnectionUri));
             CheckConnection(topic, false);
         }
 
         public BusinessTypeRelation(String uri, String connectionUri)
         {
             CreateBusinessType(uri, connectionUri);
+        }
+
+        /// <summary>
+        /// Registers the relation type with the custom properties Start, Count and Search that a
+        /// relation topic pages and filters its related rows by.
+        /// </summary>
+        private void CreateBusinessType(String uri, String connectionUri)
+        {
+            RegisterBusinessType(uri, connectionUri, _application.GetPath(MmDirectory.mmDirectoryApplication) + ImagePathBusinessTypeRelation);
+            _connection = Connection.GetConnection(connectionUri);
+            _schemaType = _connection == null ? null : SchemaType.GetSchemaType(_connection.type);
+
+            if (_isCreated)
+            {
+                _businessType.ToolTip = Properties.Resources.BusinessTypeRelationToolTip;
+                AddAttribute(AttributeStart, AttributeStart, true, typeof(int).ToString());
+                AddAttribute(AttributeCount, AttributeCount, true, typeof(int).ToString());
+                AddAttribute(AttributeSearch, AttributeSearch, true, typeof(String).ToString());
+            }
+        }
+
+        /// <summary>
+        /// Reads the rows related to the parent row kept on the relation topic, a page of Count
+        /// rows from Start, keys and filters them by Search, and lays them out as subtopics.
+        /// </summary>
+        protected override void _businessType_Refresh(Document pDocument, Topic pTopic)
+        {
+            if (!CheckConnection(pTopic, true))
+            {
+                return;
+            }
+
+            _connection = Connection.GetConnection(pTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeConnectionUri));
+            _schemaType = SchemaType.GetSchemaType(_connection.type);
+            String relationUri = pTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeRelationUri);
+
+            DataObject dataObject = new DataObject(_connection, _schemaType);
+            dataObject.ParentTable = Utility.GetTable(pTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeData));
+            dataObject.Relation = _connection.GetRelation(relationUri.Replace(UriCommandRelation + "." + _connection.uri.Replace(UriConnection + ".", String.Empty) + ".", String.Empty));
+            dataObject.Start = Convert.ToInt32(pTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeStart));
+            dataObject.Limit = Convert.ToInt32(pTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeCount));
+
+            _results = DataLayer.SelectRelation(dataObject);
+            _results.TableName = dataObject.Relation.foreignTable;
+            _results.SetPrimaryKeys(_connection, _schemaType);
+            ApplyRowFilter(_results, pTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeSearch));
+
+            Transaction transaction = pDocument.NewTransaction(Properties.Resources.TransactionRefresh);
+            transaction.Execute += new TransactionExecuteEventHandler(transaction_Execute);
+            transaction.Start();
         }
 
         /// <summary>
@@ -79,27 +130,27 @@ namespace DatabaseLinker
 
         private void SetRelation(Topic topic)
         {
-            String connectionUri = (String)topic.GetAttributes(Uri).GetAttributeValue(AttributeConnectionUri);
+            String connectionUri = (String)topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeConnectionUri);
             Connection connection = Connection.GetConnection(connectionUri);
             ControlStrips.RemoveAllControlStrips(topic);
-            if (connection != null && connection.ContainsRelationBothWays((String) topic.GetAttributes(Uri).GetAttributeValue(AttributeTable)))
+            if (connection != null && connection.ContainsRelationBothWays((String) topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeTable)))
             {
                 SchemaType type = SchemaType.GetSchemaType(connection.type);
                 // Get values from topic
-                String currentConnectionUri = (String)topic.GetAttributes(Uri).GetAttributeValue(AttributeConnectionUri);
-                String currentServer = (String)topic.GetAttributes(Uri).GetAttributeValue(AttributeServer);
-                String currentDatabase = (String)topic.GetAttributes(Uri).GetAttributeValue(AttributeDatabase);
-                String currentTable = (String)topic.GetAttributes(Uri).GetAttributeValue(AttributeTable);
-                DataTable currentResults = Utility.GetTable((String)topic.GetAttributes(Uri).GetAttributeValue(AttributeData));
+                String currentConnectionUri = (String)topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeConnectionUri);
+                String currentServer = (String)topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeServer);
+                String currentDatabase = (String)topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeDatabase);
+                String currentTable = (String)topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeTable);
+                DataTable currentResults = Utility.GetTable((String)topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeData));
 
-                if (topic.ParentTopic != null && topic.ParentTopic.ContainsAttributesNamespace(Uri))
+                if (topic.ParentTopic != null && topic.ParentTopic.ContainsAttributesNamespace(DatabaseLinker.Uri))
                 {
                     // Get values from parent topic
-                    String parentConnectionUri = (String)topic.ParentTopic.GetAttributes(Uri).GetAttributeValue(AttributeConnectionUri);
-                    String parentServer = (String)topic.ParentTopic.GetAttributes(Uri).GetAttributeValue(AttributeServer);
-                    String parentDatabase = (String)topic.ParentTopic.GetAttributes(Uri).GetAttributeValue(AttributeDatabase);
-                    String parentTable = (String)topic.ParentTopic.GetAttributes(Uri).GetAttributeValue(AttributeTable);
-                    DataTable parentResults = Utility.GetTable((String)topic.ParentTopic.GetAttributes(Uri).GetAttributeValue(AttributeData));
+                    String parentConnectionUri = (String)topic.ParentTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeConnectionUri);
+                    String parentServer = (String)topic.ParentTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeServer);
+                    String parentDatabase = (String)topic.ParentTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeDatabase);
+                    String parentTable = (String)topic.ParentTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeTable);
+                    DataTable parentResults = Utility.GetTable((String)topic.ParentTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeData));
 
                     // Set strong or potential relation
                     if (parentConnectionUri == currentConnectionUri && parentServer == currentServer && parentDatabase == currentDatabase && parentTable == currentTable)
@@ -132,25 +183,25 @@ namespace DatabaseLinker
             dataSet.WriteXml(sw, XmlWriteMode.WriteSchema);
 
             Topic topic = _topic.AddSubTopic(table);
-            CustomAttributes attributes = topic.GetAttributes(Uri);
-            attributes.SetAttributeValue(BusinessType.AttributeBusinessTypeUri, uri);
-            attributes.SetAttributeValue(BusinessType.AttributeConnectionUri, _connection.uri);
-            attributes.SetAttributeValue(BusinessType.AttributeServer, _connection.server);
-            attributes.SetAttributeValue(BusinessType.AttributeDatabase, _connection.database);
-            attributes.SetAttributeValue(BusinessType.AttributeTable, table);
-            attributes.SetAttributeValue(BusinessType.AttributeTitle, GetVisibleColumns());
+            CustomAttributes attributes = topic.GetAttributes(DatabaseLinker.Uri);
+            attributes.SetAttributeValue(DatabaseLinker.AttributeBusinessTypeUri, uri);
+            attributes.SetAttributeValue(DatabaseLinker.AttributeConnectionUri, _connection.uri);
+            attributes.SetAttributeValue(DatabaseLinker.AttributeServer, _connection.server);
+            attributes.SetAttributeValue(DatabaseLinker.AttributeDatabase, _connection.database);
+            attributes.SetAttributeValue(DatabaseLinker.AttributeTable, table);
+            attributes.SetAttributeValue(DatabaseLinker.AttributeTitle, GetVisibleColumns());
             
-            attributes.SetAttributeValue(BusinessType.AttributeData, sw.ToString());
+            attributes.SetAttributeValue(DatabaseLinker.AttributeData, sw.ToString());
             // The parent guid links the subtopic to the topic that created it, so later refreshes
             // can find it.
-            attributes.SetAttributeValue(BusinessType.AttributeParentGuid, _topic.Guid);
+            attributes.SetAttributeValue(DatabaseLinker.AttributeParentGuid, _topic.Guid);
             topic.BusinessTopic.BusinessTypeUri = uri;
             return (topic);
         }
 
         private Boolean CheckCount(Topic topic, int count)
         {
-            String topicCount = (String)topic.GetAttributes(Uri).GetAttributeValue(AttributeCount);
+            String topicCount = (String)topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeCount);
             if (topicCount == count.ToString())
             {
                 return (true);
@@ -166,7 +217,7 @@ namespace DatabaseLinker
         /// </summary>
         private Boolean CheckData(Topic topic, DataTable table, int row)
         {
-            DataTable topicResults = Utility.GetTable((String)topic.GetAttributes(Uri).GetAttributeValue(AttributeData));
+            DataTable topicResults = Utility.GetTable((String)topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeData));
             for (int c = 0; c < topicResults.Columns.Count; c++)
             {
                 if (topicResults.Rows[0][topicResults.Columns[c].ColumnName].ToString() != _results.DefaultView[row].Row[topicResults.Columns[c].ColumnName].ToString())
@@ -186,9 +237,9 @@ namespace DatabaseLinker
             {
                 // AllSubTopics may include deeper descendants; the parent guid keeps only children
                 // created under this topic.
-                if ((String)sub.GetAttributes(Uri).GetAttributeValue(AttributeParentGuid) == topic.Guid)
+                if ((String)sub.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeParentGuid) == topic.Guid)
                 {
-                    DataTable subTopicResults = Utility.GetTable((String)sub.GetAttributes(Uri).GetAttributeValue(AttributeData));
+                    DataTable subTopicResults = Utility.GetTable((String)sub.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeData));
                     bool isEqual = true;
                     for (int c = 0; c < table.PrimaryKey.Length; c++)
                     {
@@ -214,9 +265,9 @@ namespace DatabaseLinker
         {
             foreach (Topic sub in topic.AllSubTopics)
             {
-                if ((String)sub.GetAttributes(Uri).GetAttributeValue(AttributeParentGuid) == topic.Guid)
+                if ((String)sub.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeParentGuid) == topic.Guid)
                 {
-                    DataTable subTopicResults = Utility.GetTable((String)sub.GetAttributes(Uri).GetAttributeValue(AttributeData));
+                    DataTable subTopicResults = Utility.GetTable((String)sub.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeData));
                     bool isEqual = true;
                     for (int c = 0; c < subTopicResults.Columns.Count; c++)
                     {
@@ -247,9 +298,8 @@ namespace DatabaseLinker
                 bool isEqual = true;
                 for (int i = 0; i < results.Columns.Count; i++)
                 {
-                    // Uses results.Rows[row], a raw row index, while callers pass a DefaultView
-                    // index; with a filter active the two need not be the same row.
-                    if (results.Rows[row][results.Columns[i].ColumnName].ToString() != rowX[results.Columns[i].ColumnName].ToString())
+                    // row is a DefaultView index, as the callers pass it.
+                    if (results.DefaultView[row].Row[results.Columns[i].ColumnName].ToString() != rowX[results.Columns[i].ColumnName].ToString())
                     {
                         isEqual = false;
                         break;
@@ -379,7 +429,7 @@ namespace DatabaseLinker
 
             // Defaults are written only on the first add; the Exists flag keeps later adds from
             // resetting start, count and search.
-            if (!((CustomAttributes)pTopic.GetAttributes(Uri)).HasAttribute(AttributeExists))
+            if (!((CustomAttributes)pTopic.GetAttributes(DatabaseLinker.Uri)).HasAttribute(AttributeExists))
             {
                 pTopic.DataContainer.CustomProperties.SetCustomPropertyValue(AttributeStart, __start);
                 pTopic.DataContainer.CustomProperties.SetCustomPropertyValue(AttributeCount, Component.settings.CountShownRelationObjects);
@@ -389,17 +439,17 @@ namespace DatabaseLinker
                 int start = Convert.ToInt32(pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(AttributeStart).ToString());
                 String search = pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(AttributeSearch).ToString();
 
-                pTopic.GetAttributes(Uri).SetAttributeValue(AttributeCount, count.ToString());
-                pTopic.GetAttributes(Uri).SetAttributeValue(AttributeStart, start.ToString());
-                pTopic.GetAttributes(Uri).SetAttributeValue(AttributeSearch, search);
+                pTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributeCount, count.ToString());
+                pTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributeStart, start.ToString());
+                pTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributeSearch, search);
 
-                pTopic.GetAttributes(Uri).SetAttributeValue(AttributeExists, ((Boolean)true).ToString());
+                pTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributeExists, ((Boolean)true).ToString());
 
                 pTopic.BusinessTopic.Refresh();
             }
         }
 
-        private void _dataContainerDefinition_SubmitEditor(Topic pTopic)
+        protected override void _dataContainerDefinition_SubmitEditor(Topic pTopic)
         {
             if (CheckConnection(pTopic, true))
             {
@@ -407,17 +457,17 @@ namespace DatabaseLinker
                 int start = Convert.ToInt32(pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(AttributeStart).ToString());
                 String search = pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(AttributeSearch).ToString();
 
-                int attributeCount = Convert.ToInt32((String) pTopic.GetAttributes(Uri).GetAttributeValue(AttributeCount));
-                int attributeStart = Convert.ToInt32((String) pTopic.GetAttributes(Uri).GetAttributeValue(AttributeStart));
-                String attributeSearch = pTopic.GetAttributes(Uri).GetAttributeValue(AttributeSearch);
+                int attributeCount = Convert.ToInt32((String) pTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeCount));
+                int attributeStart = Convert.ToInt32((String) pTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeStart));
+                String attributeSearch = pTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeSearch);
 
                 // Refreshes only when the editor changed start, count or search, which avoids a
                 // re-query on a submit with no changes.
                 if (count != attributeCount || start != attributeStart || search != attributeSearch)
                 {
-                    pTopic.GetAttributes(Uri).SetAttributeValue(AttributeCount, count.ToString());
-                    pTopic.GetAttributes(Uri).SetAttributeValue(AttributeStart, start.ToString());
-                    pTopic.GetAttributes(Uri).SetAttributeValue(AttributeSearch, search);
+                    pTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributeCount, count.ToString());
+                    pTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributeStart, start.ToString());
+                    pTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributeSearch, search);
 
                     pTopic.BusinessTopic.Refresh();
                 }
@@ -427,8 +477,8 @@ namespace DatabaseLinker
         private void transaction_Execute(Document pDocument)
         {
             Topic topic = pDocument.Selection.PrimaryTopic;
-            String relationUri = (String)topic.GetAttributes(Uri).GetAttributeValue(AttributeRelationUri);
-            String connectionUri = (String)topic.GetAttributes(Uri).GetAttributeValue(AttributeConnectionUri);
+            String relationUri = (String)topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeRelationUri);
+            String connectionUri = (String)topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeConnectionUri);
             // Strips the command prefix and the connection name from the relation uri to get the
             // relation's own name.
             Relation relation = _connection.GetRelation(relationUri.Replace(UriCommandRelation + "." + connectionUri.Replace(UriConnection + ".", String.Empty) + ".", String.Empty));
@@ -447,7 +497,7 @@ namespace DatabaseLinker
                     {
                         // A subtopic already positioned by an earlier identical row in this pass
                         // keeps its state, so duplicates are only counted once.
-                        if (!((CustomAttributes)sub.GetAttributes(Uri)).HasAttribute(AttributePosition))
+                        if (!((CustomAttributes)sub.GetAttributes(DatabaseLinker.Uri)).HasAttribute(AttributePosition))
                         {
                             if (CheckCount(sub, count))
                             {
@@ -459,8 +509,8 @@ namespace DatabaseLinker
                                 // The old count appears in the title as "(n)" only when it was
                                 // above one; a count of 1 drops it, others replace it. For
                                 // instance, "(3)" becomes "(2)".
-                                sub.Text = count == 1 ? sub.Text.Replace("(" + sub.GetAttributes(Uri).GetAttributeValue(AttributeCount) + ")", String.Empty) : sub.Text.Replace("(" + sub.GetAttributes(Uri).GetAttributeValue(AttributeCount) + ")", "(" + count.ToString() + ")");
-                                sub.GetAttributes(Uri).SetAttributeValue(AttributeCount, count.ToString());
+                                sub.Text = count == 1 ? sub.Text.Replace("(" + sub.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeCount) + ")", String.Empty) : sub.Text.Replace("(" + sub.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeCount) + ")", "(" + count.ToString() + ")");
+                                sub.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributeCount, count.ToString());
                             }
                         }
                     }
@@ -468,12 +518,12 @@ namespace DatabaseLinker
                     {
                         sub = CreateNewTopic(topic, _results.DefaultView[i].Row, uri, relation.foreignTable);
                         sub.BusinessTopic.BusinessTypeVariationUri = UriBusinessTypeVariationNew;
-                        sub.GetAttributes(Uri).SetAttributeValue(AttributeCount, count.ToString());
+                        sub.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributeCount, count.ToString());
                         sub.Text = count == 1 ? sub.Text : sub.Text + " (" + count.ToString() + ")";
                     }
                     // Position marks every subtopic that still matches a shown row; it is removed
                     // again once orphans are found.
-                    sub.GetAttributes(Uri).SetAttributeValue(AttributePosition, i.ToString());
+                    sub.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributePosition, i.ToString());
                 }
             }
             // With a primary key, the key finds the subtopic and the remaining columns decide
@@ -499,14 +549,14 @@ namespace DatabaseLinker
                         sub = CreateNewTopic(topic, _results.DefaultView[i].Row, uri, relation.foreignTable);
                         sub.BusinessTopic.BusinessTypeVariationUri = UriBusinessTypeVariationNew;
                     }
-                    sub.GetAttributes(Uri).SetAttributeValue(AttributePosition, i.ToString());
+                    sub.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributePosition, i.ToString());
                 }
             }
             // Direct children left without a position after both passes no longer match a shown
             // row and are marked orphaned.
             foreach (Topic sub in topic.AllSubTopics)
             {
-                if ((String)sub.GetAttributes(Uri).GetAttributeValue(AttributeParentGuid) == topic.Guid && !((CustomAttributes)sub.GetAttributes(Uri)).HasAttribute(AttributePosition))
+                if ((String)sub.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeParentGuid) == topic.Guid && !((CustomAttributes)sub.GetAttributes(DatabaseLinker.Uri)).HasAttribute(AttributePosition))
                 {
                     sub.BusinessTopic.BusinessTypeVariationUri = UriBusinessTypeVariationOrphan;
                 }
@@ -514,11 +564,11 @@ namespace DatabaseLinker
             // Clears the marker on every subtopic so the next run starts without positions.
             foreach (Topic sub in topic.AllSubTopics)
             {
-                sub.GetAttributes(Uri).DeleteAttribute(AttributePosition);
+                sub.GetAttributes(DatabaseLinker.Uri).DeleteAttribute(AttributePosition);
             }
         }
 
-        private void _customPropertiesDefinition_CanShowBasicOrAllProperties(out bool pCanShowBasicOrAllProperties)
+        protected override void _customPropertiesDefinition_CanShowBasicOrAllProperties(out bool pCanShowBasicOrAllProperties)
         {
             pCanShowBasicOrAllProperties = false;
         }

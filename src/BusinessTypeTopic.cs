@@ -170,15 +170,31 @@ internal abstract class BusinessTypeTopic : BusinessType, IDisposable
         }
     }
 
-    protected virtual void _businessType_Refresh(Document pDocument, Topic pTopic)
+    /// <summary>
+    /// The relation commands and the relation control strip type go with the business type.
+    /// </summary>
+    public override void Dispose()
+    {
+        foreach (CommandRelation commandRelation in _commands)
+        {
+            commandRelation.Dispose();
+        }
+        if (_controlStripType != null)
+        {
+            ControlStrips.UnregisterControlStrip(_controlStripType.Uri);
+        }
+        base.Dispose();
+    }
+
+    protected override void _businessType_Refresh(Document pDocument, Topic pTopic)
     {
     }
 
-    protected virtual void _dataContainerDefinition_SubmitEditor(Topic pTopic)
+    protected override void _dataContainerDefinition_SubmitEditor(Topic pTopic)
     {
     }
 
-    private void _customPropertiesDefinition_CanShowBasicOrAllProperties(out bool pCanShowBasicOrAllProperties)
+    protected override void _customPropertiesDefinition_CanShowBasicOrAllProperties(out bool pCanShowBasicOrAllProperties)
     {
         pCanShowBasicOrAllProperties = true;
     }

@@ -26,6 +26,14 @@ namespace DatabaseLinker
             Initialize();
         }
 
+        void Initialize()
+        {
+            _command = _application.Commands.Add(DatabaseLinker.AddInName, _uri);
+            _command.Caption = _caption;
+            _command.UpdateState += new UpdateStateEventHandler(_command_UpdateState);
+            _command.Click += new ClickEventHandler(_command_Click);
+        }
+
         void _command_UpdateState(ref bool pEnabled, ref bool pChecked)
         {
             // Enabled only when the registry flag that allows editing connections is set.
@@ -41,6 +49,7 @@ namespace DatabaseLinker
 
         public void Dispose()
         {
+            _command.Delete();
             Elnerex.Utility.Release(_command);
             GC.SuppressFinalize(this);
         }

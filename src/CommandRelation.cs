@@ -30,6 +30,22 @@ namespace DatabaseLinker
             Initialize();
         }
 
+        void Initialize()
+        {
+            _command = _application.Commands.Add(DatabaseLinker.AddInName, _uri);
+            _command.Caption = _caption;
+            _command.ImagePath = _application.GetPath(MmDirectory.mmDirectoryApplication) + DatabaseLinker.ImagePathCommandRelation;
+            _command.UpdateState += new UpdateStateEventHandler(_command_UpdateState);
+            _command.Click += new ClickEventHandler(_command_Click);
+        }
+
+        void _command_Click()
+        {
+            Transaction transaction = _application.ActiveDocument.NewTransaction(Properties.Resources.TransactionRelation);
+            transaction.Execute += new TransactionExecuteEventHandler(transaction_Execute);
+            transaction.Start();
+        }
+
         void _command_UpdateState(ref bool pEnabled, ref bool pChecked)
         {
             // The command stays available only while the host's trial period has not expired.
@@ -79,6 +95,7 @@ namespace DatabaseLinker
         public void Dispose()
         {
             // Releases the host command object held by this wrapper.
+            _command.Delete();
             Elnerex.Utility.Release(_command);
             GC.SuppressFinalize(this);
         }

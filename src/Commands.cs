@@ -161,6 +161,58 @@ namespace DatabaseLinker
         }
 #endregion
 
+        #region private methods ------------------------------------------------------------------
+        private void Initialize()
+        {
+            _edit = AddCommand(DatabaseLinker.UriCommandEdit, Properties.Resources.CommandEdit);
+            _edit.UpdateState += new UpdateStateEventHandler(_edit_UpdateState);
+            _edit.Click += new ClickEventHandler(_edit_Click);
+
+            _info = AddCommand(DatabaseLinker.UriCommandInfo, Properties.Resources.CommandInfo);
+            _info.UpdateState += new UpdateStateEventHandler(_info_UpdateState);
+            _info.Click += new ClickEventHandler(_info_Click);
+
+            _disconnect = AddCommand(DatabaseLinker.UriCommandDisconnect, Properties.Resources.CommandDisconnect);
+            _disconnect.UpdateState += new UpdateStateEventHandler(_disconnect_UpdateState);
+            _disconnect.Click += new ClickEventHandler(_disconnect_Click);
+
+            _convert = AddCommand(DatabaseLinker.UriCommandConvert, Properties.Resources.CommandConvert);
+            _convert.UpdateState += new UpdateStateEventHandler(_convert_UpdateState);
+            _convert.Click += new ClickEventHandler(_convert_Click);
+        }
+
+        private Command AddCommand(String uri, String caption)
+        {
+            Command command = _commands.Add(DatabaseLinker.AddInName, uri);
+            command.Caption = caption;
+            return command;
+        }
+
+        /// <summary>
+        /// Converts the selected topic inside a transaction on the active document.
+        /// </summary>
+        void _convert_Click()
+        {
+            Transaction transaction = _application.ActiveDocument.NewTransaction(Properties.Resources.TransactionConvert);
+            transaction.Execute += new TransactionExecuteEventHandler(_transaction_Execute);
+            transaction.Start();
+        }
+
+        private void Dispose(bool disposing)
+        {
+            if (!disposed && disposing)
+            {
+                foreach (Command command in new Command[] { _edit, _info, _disconnect, _convert })
+                {
+                    command.Delete();
+                    Utility.Release(command);
+                }
+                Utility.Release(_commands);
+            }
+            disposed = true;
+        }
+        #endregion -------------------------------------------------------------------------------
+
         #region interface System.IDisposable methods --------------------------------------------- 
         public void Dispose()
         {

@@ -240,6 +240,15 @@ namespace DatabaseLinker
             _taskPane.TabVisible = false;
         }
         
+
+        private void AddOptionPanes()
+        {
+            Component.optionPane = new global::DatabaseLinker.OptionPane();
+            _optionPane = application.OptionPanes.Add(optionPane.Handle.ToInt32(), Resources.OptionPaneCaption);
+            _optionPane.Submit += new OptionPaneEventHandler(_optionPane_Submit);
+            _optionPane.InitializeData += new OptionPaneEventHandler(_optionPane_InitializeData);
+        }
+
         #endregion
         
         
@@ -287,6 +296,40 @@ namespace DatabaseLinker
         {
             Dispose(true);
             GC.SuppressFinalize(this);
+        }
+
+        /// <summary>
+        /// Undoes the constructor's registrations, the business types first since their menus hold
+        /// the commands.
+        /// </summary>
+        protected virtual void Dispose(bool disposing)
+        {
+            if (!disposed && disposing)
+            {
+                foreach (ConfigurationMap configurationMap in configurationMaps)
+                {
+                    configurationMap.Dispose();
+                }
+                configurationMaps.Clear();
+                foreach (BusinessType businessType in businessTypes)
+                {
+                    businessType.Dispose();
+                }
+                businessTypes.Clear();
+
+                ribbon.Dispose();
+                _commands.Dispose();
+                _controlStrips.Dispose();
+                _events.Dispose();
+
+                _taskPane.Delete();
+                Utility.Release(_taskPane);
+                taskPane.Dispose();
+                _optionPane.Delete();
+                Utility.Release(_optionPane);
+                optionPane.Dispose();
+            }
+            disposed = true;
         }
         #endregion
 

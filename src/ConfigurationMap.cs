@@ -19,6 +19,28 @@ namespace DatabaseLinker
         bool _valid;
         string _uri;
 
+        /// <summary>
+        /// Opens a new map for the connection with the given uri, adds the document bar beside it
+        /// and fills it from the live schema in a host transaction. The connection counts as valid
+        /// when its tables can be read.
+        /// </summary>
+        public ConfigurationMap(string uri)
+        {
+            _application = Component.application;
+            _uri = uri;
+            _connection = Connection.GetConnection(uri);
+            _schemaType = SchemaType.GetSchemaType(_connection.type);
+            _valid = DataLayer.GetSchemaWithRestrictions(new DataObject(_connection, _schemaType, DatabaseLinker.SchemaTypeTables)) != null;
+
+            _document = _application.AllDocuments.Add(true);
+            documentBar = new DocumentBar();
+            // The document events find the map in this list by its document.
+            Component.configurationMaps.Add(this);
+
+            Transaction transaction = _document.NewTransaction(Properties.Resources.TransactionConfigurationMap);
+            transaction.Execute += new TransactionExecuteEventHandler(transaction_Execute);
+            transaction.Start();
+        }
 
         public Elnerex.MindManager.Interop.Document Document
         {

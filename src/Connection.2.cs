@@ -9,11 +9,6 @@ using Elnerex;
 namespace DatabaseLinker
 {
     /// <summary>
-    /// Enumeration for the type of the server
-    /// </summary>
-    public enum ServerType { Server, File, Folder, DataSource };
-
-    /// <summary>
     /// Class for the database schema type
     /// </summary>
     [Serializable]
@@ -279,42 +274,6 @@ namespace DatabaseLinker
             relation.primaryKey     = this.primaryKey;
             relation.foreignKey     = this.foreignKey;
 	        return relation;
-        }
-        #endregion -------------------------------------------------------------------------------
-    }
-
-    /// <summary>
-    /// Class for assosiating a name with a uniqe document id!
-    /// </summary>
-    class Document
-    {
-        #region private fields -------------------------------------------------------------------
-        private String _name;
-        private String _guid;
-        #endregion -------------------------------------------------------------------------------
-
-        #region public read-only properties ------------------------------------------------------
-        public String Guid 
-        {
-            get { return _guid; }
-        }
-        #endregion -------------------------------------------------------------------------------
-
-        #region constructors ---------------------------------------------------------------------
-        public Document(String name, String guid)
-        {
-            _name = name;
-            _guid = guid;
-        }
-        #endregion -------------------------------------------------------------------------------
-
-        #region public methods -------------------------------------------------------------------
-        /// <summary>
-        /// Display text is the name followed by the all-connections caption; the guid is not shown.
-        /// </summary>
-        public override String ToString()
-        {
-            return _name + " - " + Properties.Resources.StringsAllConnection;
         }
         #endregion -------------------------------------------------------------------------------
     }

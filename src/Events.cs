@@ -27,6 +27,37 @@ namespace DatabaseLinker
             Initialize();
         }
 
+        private void Initialize()
+        {
+            _open = AddEvent(MmEventFlag.mmEventFlagDocumentOpen, MmEventTime.mmEventTimeAfter, _open_Fire);
+            _open_mjc = AddEvent(MmEventFlag.mmEventFlagDocumentOpenExternal, MmEventTime.mmEventTimeAfter, _open_mjc_Fire);
+            _close = AddEvent(MmEventFlag.mmEventFlagDocumentClose, MmEventTime.mmEventTimeBefore, _close_Fire);
+            _save = AddEvent(MmEventFlag.mmEventFlagDocumentSave, MmEventTime.mmEventTimeAfter, _save_Fire);
+            _objectAdded = AddEvent(MmEventFlag.mmEventFlagObjectAdded, MmEventTime.mmEventTimeAfter, _objectAdded_Fire);
+            _objectModified = AddEvent(MmEventFlag.mmEventFlagObjectModified, MmEventTime.mmEventTimeAfter, _objectModified_Fire);
+        }
+
+        private Event AddEvent(MmEventFlag flag, MmEventTime time, EventFireHandler handler)
+        {
+            Event e = _events.Add(flag, time);
+            e.Fire += handler;
+            return e;
+        }
+
+        private void Dispose(bool disposing)
+        {
+            if (!disposed && disposing)
+            {
+                foreach (Event e in new Event[] { _open, _open_mjc, _close, _save, _objectAdded, _objectModified })
+                {
+                    e.Delete();
+                    Utility.Release(e);
+                }
+                Utility.Release(_events);
+            }
+            disposed = true;
+        }
+
         /// <summary>
         /// Only the add and modify events are switched off, so the open, close and save handlers
         /// keep firing.

@@ -89,6 +89,79 @@ namespace DatabaseLinker
 
 		}
 
+		/// <summary>
+		/// Puts the databases group into the host's tab that holds __mapGroupUri: browse (large
+		/// and small), manage, add and, in slot 4, configure.
+		/// </summary>
+		private void Initialize()
+		{
+			foreach (ribbonTab tab in _application.Ribbon.Tabs)
+			{
+				_ribbonGroupMap = tab.Groups[__mapGroupUri];
+				if (_ribbonGroupMap != null)
+				{
+					_ribbonInsert = tab;
+					break;
+				}
+			}
+
+			string path = _application.GetPath(MmDirectory.mmDirectoryApplication);
+			_browseLarge = AddCommand(DatabaseLinker.UriCommandBrowseDatabasesLarge, Properties.Resources.CommandBrowseDatabases, Properties.Resources.CommandBrowseDatabasesToolTip, path + DatabaseLinker.ImagePathCommandBrowseDatabasesLarge);
+			_browseLarge.UpdateState += new UpdateStateEventHandler(_browse_UpdateState);
+			_browseLarge.Click += new ClickEventHandler(_browse_Click);
+			_browse = AddCommand(DatabaseLinker.UriCommandBrowseDatabases, Properties.Resources.CommandBrowseDatabases, Properties.Resources.CommandBrowseDatabasesToolTip, path + DatabaseLinker.ImagePathCommandBrowseDatabases);
+			_browse.UpdateState += new UpdateStateEventHandler(_browse_UpdateState);
+			_browse.Click += new ClickEventHandler(_browse_Click);
+			_manage = AddCommand(DatabaseLinker.UriCommandManageConnections, Properties.Resources.CommandManageConnections, Properties.Resources.CommandManageConnectionsToolTip, null);
+			_manage.UpdateState += new UpdateStateEventHandler(_manage_UpdateState);
+			_manage.Click += new ClickEventHandler(_manage_Click);
+			_add = AddCommand(DatabaseLinker.UriCommandAddConnection, Properties.Resources.CommandAddConnection, Properties.Resources.CommandAddConnectionToolTip, null);
+			_add.UpdateState += new UpdateStateEventHandler(_add_UpdateState);
+			_add.Click += new ClickEventHandler(_add_Click);
+			_configure = AddCommand(DatabaseLinker.UriCommandConfigureConnection, Properties.Resources.CommandConfigureConnection, Properties.Resources.CommandConfigureConnectionToolTip, null);
+			_configure.UpdateState += new UpdateStateEventHandler(_configure_UpdateState);
+
+			_databases = _ribbonGroupMap.Controls.AddGroup(Properties.Resources.RibbonGroupCaption, _ribbonGroupMap.Controls.Count);
+			_databases.Controls.AddButton(_browseLarge, 0);
+			_databases.Controls.AddButton(_browse, 1);
+			_databases.Controls.AddButton(_manage, 2);
+			_databases.Controls.AddButton(_add, 3);
+			_databases.Controls.AddButton(_configure, 4);
+		}
+
+		private Command AddCommand(string uri, string caption, string toolTip, string imagePath)
+		{
+			Command command = _application.Commands.Add(DatabaseLinker.AddInName, uri);
+			command.Caption = caption;
+			command.ToolTip = toolTip;
+			command.ImagePath = imagePath;
+			return command;
+		}
+
+		private void Dispose(bool disposing)
+		{
+			if (!disposed && disposing)
+			{
+				foreach (CommandConfiguration command in _commands)
+				{
+					command.Dispose();
+				}
+				_commands.Clear();
+				_databases.RemoveAllItems();
+				_databases.Delete();
+				foreach (Command command in new Command[] { _browseLarge, _browse, _manage, _add, _configure })
+				{
+					command.Delete();
+					Utility.Release(command);
+				}
+				Utility.Release(_connections);
+				Utility.Release(_databases);
+				Utility.Release(_ribbonGroupMap);
+				Utility.Release(_ribbonInsert);
+			}
+			disposed = true;
+		}
+
 		#endregion
 
 		#region Command Events
@@ -104,7 +177,7 @@ namespace DatabaseLinker
 			// inclusive.
 			for (int i = 1; i <= panes.Count; i++)
 			{
-				TaskPane pane = panes[i];
+				Elnerex.MindManager.Interop.TaskPane pane = panes[i];
 				if (pane.Caption == Properties.Resources.TaskPaneCaption)
 				{
 					// The button shows as checked only while the pane is visible and the trial has
@@ -124,7 +197,7 @@ namespace DatabaseLinker
 		{
 			// open the task pane
 			TaskPanes panes = _application.TaskPanes;
-			foreach (TaskPane pane in panes)
+			foreach (Elnerex.MindManager.Interop.TaskPane pane in panes)
 			{
 				if (pane.Caption == Properties.Resources.TaskPaneCaption)
 				{
@@ -145,7 +218,7 @@ namespace DatabaseLinker
 		private void _manage_Click()
 		{
 			OptionPanes panes = _application.OptionPanes;
-			foreach (OptionPane pane in panes)
+			foreach (Elnerex.MindManager.Interop.OptionPane pane in panes)
 			{
 				if (pane.Caption == Properties.Resources.OptionPaneCaption)
 				{

@@ -9,6 +9,8 @@ using System.Globalization;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
+using Control = System.Windows.Forms.Control;
+using static DatabaseLinker.DatabaseLinker;
 
 namespace DatabaseLinker
 {
@@ -87,13 +89,13 @@ namespace DatabaseLinker
 
         private void SaveTopicInformation(Topic topic, TopicInformation topicInfo)
         {
-            topic.GetAttributes(Uri).SetAttributeValue(AttributeBusinessTypeUri, topicInfo.businessTypeUri);
-            topic.GetAttributes(Uri).SetAttributeValue(AttributeConnectionUri, topicInfo.connectionUri);
-            topic.GetAttributes(Uri).SetAttributeValue(AttributeServer, topicInfo.server);
-            topic.GetAttributes(Uri).SetAttributeValue(AttributeDatabase, topicInfo.database);
-            topic.GetAttributes(Uri).SetAttributeValue(AttributeTable, topicInfo.table);
-            topic.GetAttributes(Uri).SetAttributeValue(AttributeTitle, topicInfo.title);
-            topic.GetAttributes(Uri).SetAttributeValue(AttributeData, topicInfo.xmlDataSet);
+            topic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributeBusinessTypeUri, topicInfo.businessTypeUri);
+            topic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributeConnectionUri, topicInfo.connectionUri);
+            topic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributeServer, topicInfo.server);
+            topic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributeDatabase, topicInfo.database);
+            topic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributeTable, topicInfo.table);
+            topic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributeTitle, topicInfo.title);
+            topic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributeData, topicInfo.xmlDataSet);
         }
 
         #endregion
@@ -772,6 +774,34 @@ namespace DatabaseLinker
                 topic.BusinessTopic.BusinessTypeUri = uri;
             }
             pDocument.Release();
+        }
+
+        /// <summary>
+        /// Adds the selected or all rows, by the menu item's tag, under the given topic.
+        /// </summary>
+        private void AddTopicsToMapTransaction(Topic topic, string tag)
+        {
+            _topic = topic;
+            _current = tag == "selection" ? CreateTableFromSelection() : CreateTableFromAll();
+            Transaction transaction = topic.Document.NewTransaction(Properties.Resources.TransactionAddTopics);
+            transaction.Execute += new TransactionExecuteEventHandler(transaction_AddTopicsToMap_Execute);
+            transaction.Start();
+        }
+
+        /// <summary>
+        /// Links the topics the host made from the dropped text, which it leaves selected, to the
+        /// dragged rows in the order they were dragged.
+        /// </summary>
+        private void DragAndDropTransaction()
+        {
+            _current = _results.Clone();
+            foreach (DataGridViewRow row in selectedRows)
+            {
+                _current.Rows.Add(_results.DefaultView[row.Index].Row.ItemArray);
+            }
+            Transaction transaction = _application.ActiveDocument.NewTransaction(Properties.Resources.TransactionAddTopics);
+            transaction.Execute += new TransactionExecuteEventHandler(transaction_DragAndDrop_Execute);
+            transaction.Start();
         }
 
         private void dataGridView_Results_MouseDown(object sender, MouseEventArgs e)

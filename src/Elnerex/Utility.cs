@@ -138,7 +138,7 @@ namespace Elnerex
 				/// Releases the COM reference associated with the specified object.
 				/// </summary>
 				/// <param name="reference">Object to be released</param>
-				public static int Release(object reference)
+				public static int Release(this object reference)
 				{
 						if ((reference != null) && (reference.GetType().IsCOMObject))
 								return Marshal.ReleaseComObject(reference);
@@ -168,7 +168,7 @@ namespace Elnerex
 
 				#region Display Messages
 
-				public static DialogResult ShowWarning(string message)
+				public static DialogResult ShowWarning(this string message)
 				{
 						return MessageBox.Show(message, __dialogTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				}
@@ -362,7 +362,7 @@ namespace Elnerex
 				/// <summary>
 				/// Verify if a column is a Primary key
 				/// </summary>
-				public static bool IsPrimaryKey(string columnName, DataTable results)
+				public static bool IsPrimaryKey(this string columnName, DataTable results)
 				{
 						foreach (DataColumn c in results.PrimaryKey)
 						{
@@ -374,7 +374,7 @@ namespace Elnerex
 						return false;
 				}
 
-				public static void SetPrimaryKeys(DataTable results, Connection connection, DatabaseLinker.SchemaType schemaType)
+				public static void SetPrimaryKeys(this DataTable results, Connection connection, DatabaseLinker.SchemaType schemaType)
 				{
 						DatabaseLinker.DataObject dataObject = new DatabaseLinker.DataObject(connection, schemaType, DatabaseLinker.DatabaseLinker.SchemaTypeIndexes);
 						DataTable schemaInfo = DataLayer.GetSchema(dataObject);
