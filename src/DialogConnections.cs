@@ -116,7 +116,8 @@ namespace DatabaseLinker
 
         /// <summary>
         /// Lists the server's databases when the list opens, with the user name and password typed
-        /// in this dialog. Schema types without a databases schema info list nothing.
+        /// in this dialog and no database. Schema types without a databases schema info list
+        /// nothing. The typed text stays.
         /// </summary>
         private void comboBox_Database_DropDown(object sender, EventArgs e)
         {
@@ -129,7 +130,6 @@ namespace DatabaseLinker
                 Connection connection = new Connection
                 {
                     server = textBox_Server.Text,
-                    database = database,
                     type = schemaType.uri
                 };
                 DataObject dataObject = new DataObject(connection, schemaType, DatabaseLinker.SchemaTypeDatabases);

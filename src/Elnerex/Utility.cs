@@ -57,7 +57,7 @@ namespace Elnerex
 				{
 						try
 						{
-								Registry.CurrentUser.DeleteSubKey(__registryKey + DatabaseLinker.DatabaseLinker.UriConnection + @"s\" + name);
+								Registry.CurrentUser.DeleteSubKey(__registryKey + @"\" + DatabaseLinker.DatabaseLinker.FolderConnection + @"\" + name);
 						}
 						catch (ArgumentException)
 						{ }
