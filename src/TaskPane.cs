@@ -7,6 +7,7 @@ using System.Data;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Control = System.Windows.Forms.Control;
@@ -220,7 +221,7 @@ namespace DatabaseLinker
                         dataGridView_Results.Columns[i].Visible = true;
                     }
                     // Maximum is reached
-                    if (dataGridView_Results.Columns.GetColumnCount(DataGridViewElementStates.Visible) == _shownColumns) break;
+                    if (dataGridView_Results.Columns.Cast<DataGridViewColumn>().Count(c => c.Visible) == _shownColumns) break;
                 }
                 else
                 {
@@ -309,7 +310,7 @@ namespace DatabaseLinker
         /// </summary>
         private DataColumn[] GetVisibleColumns()
         {
-            DataColumn[] columns = new DataColumn[dataGridView_Results.Columns.GetColumnCount(DataGridViewElementStates.Visible)];
+            DataColumn[] columns = new DataColumn[dataGridView_Results.Columns.Cast<DataGridViewColumn>().Count(c => c.Visible)];
             int columnNumber = 0;
             foreach (DataColumn column in _results.Columns)
             {
@@ -700,7 +701,7 @@ namespace DatabaseLinker
             {
                 // The last checked column cannot be unchecked, so at least one column always stays
                 // visible.
-                if (dataGridView_Results.Columns.GetColumnCount(DataGridViewElementStates.Visible) == 1 && item.Checked)
+                if (dataGridView_Results.Columns.Cast<DataGridViewColumn>().Count(c => c.Visible) == 1 && item.Checked)
                 {
                     item.Enabled = false;
                 }

@@ -138,12 +138,12 @@ namespace Elnerex.MindManager.Interop
             _application.ActiveDocument = this;
         }
 
-        /// <summary>The user drops dragged text on the map: a topic a line under the selected topic, selected.</summary>
+        /// <summary>The user drops dragged text on the map: a topic a non-empty line under the selected topic, selected.</summary>
         public void DropText(string text)
         {
             Topic parent = Selection.PrimaryTopic ?? CentralTopic;
             Selection.RemoveAll();
-            foreach (string line in text.Split('\n'))
+            foreach (string line in text.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
                 Selection.Add(parent.AddSubTopic(line));
         }
 

@@ -125,6 +125,12 @@ namespace Elnerex.MindManager.Interop
             IsShown = false;
         }
 
+        /// <summary>The user cancels the option page: it closes without Submit.</summary>
+        public void Cancel()
+        {
+            IsShown = false;
+        }
+
         public void Delete()
         {
             _panes.Remove(this);

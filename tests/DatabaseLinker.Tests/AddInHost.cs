@@ -131,13 +131,14 @@ namespace DatabaseLinker.Tests
         public const string User = "dblinker";
         public const string Password = "secret";
 
-        /// <summary>customers (keyed, 25 rows), orders (keyed, of customer 1), notes (no key, a duplicate).</summary>
+        /// <summary>customers (keyed, 25 rows), orders (keyed, of customer 1), notes and remarks (of customer 1) with no key and a duplicate row.</summary>
         public static void Create()
         {
             Execute("DROP DATABASE IF EXISTS dblinker_tests; CREATE DATABASE dblinker_tests; USE dblinker_tests;" +
                 "CREATE TABLE customers (id INT PRIMARY KEY, name VARCHAR(40), city VARCHAR(40), age INT);" +
                 "CREATE TABLE orders (id INT PRIMARY KEY, customer_id INT, item VARCHAR(40));" +
                 "CREATE TABLE notes (title VARCHAR(40), body VARCHAR(40));" +
+                "CREATE TABLE remarks (customer_id INT, text VARCHAR(40));" +
                 "CREATE USER IF NOT EXISTS 'dblinker'@'127.0.0.1' IDENTIFIED BY 'secret'; GRANT ALL ON dblinker_tests.* TO 'dblinker'@'127.0.0.1';");
             string[] cities = { "Oslo", "Bergen", "Paris" };
             for (int i = 1; i <= 25; i++)
@@ -149,6 +150,7 @@ namespace DatabaseLinker.Tests
                 Execute("INSERT INTO dblinker_tests.orders VALUES (@p0, 1, @p1)", i, "Item " + i);
             }
             Execute("INSERT INTO dblinker_tests.notes VALUES ('a', 'x'), ('a', 'x'), ('b', 'y')");
+            Execute("INSERT INTO dblinker_tests.remarks VALUES (1, 'x'), (1, 'x'), (1, 'y')");
         }
 
         public static object Scalar(string sql, params object[] values)
