@@ -1,6 +1,6 @@
 // The example host's window: it stands in for the host program's (not on these machines). Top: the
-// ribbon group the add-in added and the task pane's tab; left: the active map's topics; right: the task pane and
-// the active map's document bars; option pages open in a dialog with OK and Cancel.
+// ribbon group the add-in added and the task pane's tab; left: the active map's topics; right: the
+// task pane and the active map's document bars; option pages open in a dialog with OK and Cancel.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -36,7 +36,6 @@ namespace Host
             _application = application;
             Text = "Database Linker - example host";
             Size = new Size(1200, 760);
-
             _mapMenu.DropDownOpening += (sender, e) => FillMapMenu();
             FillMapMenu();
             _menu.Items.Add(_mapMenu);
@@ -44,27 +43,19 @@ namespace Host
             _paneTab.Click += (sender, e) => TogglePane();
             _menu.Items.Add(_paneTab);
             MainMenuStrip = _menu;
-
             _tree.AfterSelect += Tree_AfterSelect;
             _tree.NodeMouseClick += Tree_NodeMouseClick;
             _tree.DragEnter += (sender, e) => e.Effect = e.Data.GetDataPresent(DataFormats.Text) ? DragDropEffects.Copy : DragDropEffects.None;
             _tree.DragDrop += Tree_DragDrop;
-
             // Docked last to first: the menu outermost, the tree fills what is left.
             Controls.Add(_tree);
             Controls.Add(_taskPanePanel);
             Controls.Add(_barPanel);
             Controls.Add(_ribbon);
             Controls.Add(_menu);
-
             _timer.Tick += (sender, e) => UpdateHost();
             Shown += (sender, e) => { UpdateHost(); _timer.Start(); };
-        }
-
-        protected override void OnFormClosing(FormClosingEventArgs e)
-        {
-            _timer.Stop();
-            base.OnFormClosing(e);
+            FormClosing += (sender, e) => _timer.Stop();
         }
 
         /// <summary>What the host shows follows the add-in's state: buttons, panes, map, option pages.</summary>
@@ -90,7 +81,6 @@ namespace Host
             UpdateHost();
         }
 
-        #region ribbon
 
         private void UpdateRibbon()
         {
@@ -157,9 +147,7 @@ namespace Host
             }
         }
 
-        #endregion
 
-        #region panes
 
         /// <summary>The add-in's window behind a handle, docked into a panel of this window.</summary>
         private Control Window(int handle, Panel panel)
@@ -244,13 +232,10 @@ namespace Host
             using (Form form = new Form { Text = caption, ClientSize = clientSize, StartPosition = FormStartPosition.CenterParent, MinimizeBox = false, MaximizeBox = false, ShowInTaskbar = false })
             {
                 FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 40, FlowDirection = FlowDirection.RightToLeft };
-                Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
-                Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
-                buttons.Controls.Add(cancel);
-                buttons.Controls.Add(ok);
+                Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel }, ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
+                buttons.Controls.AddRange(new Control[] { cancel, ok });
                 content.Dock = DockStyle.Fill;
-                form.Controls.Add(content);
-                form.Controls.Add(buttons);
+                form.Controls.AddRange(new Control[] { content, buttons });
                 form.AcceptButton = ok;
                 form.CancelButton = cancel;
                 DialogResult result = form.ShowDialog(this);
@@ -259,9 +244,7 @@ namespace Host
             }
         }
 
-        #endregion
 
-        #region map
 
         private void FillMapMenu()
         {
@@ -323,9 +306,7 @@ namespace Host
         private TreeNode Node(Mm.Topic topic, Mm.Topic selected)
         {
             TreeNode node = new TreeNode(topic.Text) { Tag = topic };
-            List<string> details = new List<string>();
-            foreach (Mm.CustomProperty property in topic.DataContainer.CustomProperties.CustomPropertyCollection)
-                details.Add(property.CustomPropertyName + ": " + property.Value);
+            List<string> details = topic.DataContainer.CustomProperties.CustomPropertyCollection.Cast<Mm.CustomProperty>().Select(p => p.CustomPropertyName + ": " + p.Value).ToList();
             details.AddRange(topic.ControlStripTypes.Select(strip => "control strip: " + strip));
             if (topic.BusinessTopic.BusinessTypeVariationUri != string.Empty)
                 details.Add("variation: " + topic.BusinessTopic.BusinessTypeVariationUri);
@@ -339,8 +320,11 @@ namespace Host
 
         private void Tree_AfterSelect(object sender, TreeViewEventArgs e)
         {
-            if (_building) return;
-            Mm.Topic topic = (Mm.Topic)e.Node.Tag;
+            if (!_building) SelectTopic((Mm.Topic)e.Node.Tag);
+        }
+
+        private static void SelectTopic(Mm.Topic topic)
+        {
             topic.Document.Selection.RemoveAll();
             topic.Document.Selection.Add(topic);
         }
@@ -355,7 +339,7 @@ namespace Host
             foreach (Mm.BusinessType type in _application.BusinessTypeRegistry)
                 if (type.Uri == topic.BusinessTopic.BusinessTypeUri)
                     FillMenu(menu.Items, type.ContextMenu);
-            menu.Items.Add(new ToolStripSeparator());
+            if (menu.Items.Count > 0) menu.Items.Add(new ToolStripSeparator());
             menu.Items.Add("Refresh", null, (s, a) => { topic.BusinessTopic.Refresh(); UpdateHost(); });
             ToolStripMenuItem edit = new ToolStripMenuItem("Edit property...");
             foreach (Mm.CustomProperty property in topic.DataContainer.CustomProperties.CustomPropertyCollection)
@@ -381,16 +365,10 @@ namespace Host
         private void Tree_DragDrop(object sender, DragEventArgs e)
         {
             TreeNode node = _tree.GetNodeAt(_tree.PointToClient(new Point(e.X, e.Y)));
-            if (node != null)
-            {
-                Mm.Topic topic = (Mm.Topic)node.Tag;
-                topic.Document.Selection.RemoveAll();
-                topic.Document.Selection.Add(topic);
-            }
+            if (node != null) SelectTopic((Mm.Topic)node.Tag);
             _application.ActiveDocument.DropText((string)e.Data.GetData(DataFormats.Text));
             UpdateHost();
         }
 
-        #endregion
     }
 }

@@ -140,6 +140,7 @@ namespace Elnerex.MindManager.Interop
         internal string _businessTypeUri = string.Empty;
         internal string _variationUri = string.Empty;
         internal readonly Dictionary<string, object> _propertyValues = new Dictionary<string, object>();
+        internal readonly List<CustomPropertyDefinition> _propertyDefinitions = new List<CustomPropertyDefinition>();
 
         internal Topic(Document document, Topic parent, string text) : base(document)
         {
@@ -226,8 +227,12 @@ namespace Elnerex.MindManager.Interop
                 new XAttribute("DataContainerVisible", DataContainer.Visible), _attributes.Write());
             foreach (string strip in _controlStrips)
                 element.Add(new XElement("ControlStrip", strip));
-            foreach (KeyValuePair<string, object> value in _propertyValues)
-                element.Add(new XElement("Property", new XAttribute("Uri", value.Key), new XAttribute("Type", value.Value.GetType().FullName), value.Value.ToString()));
+            foreach (CustomPropertyDefinition definition in _propertyDefinitions)
+            {
+                object value = DataContainer.CustomProperties.GetCustomPropertyValue(definition.Uri);
+                element.Add(new XElement("Property", new XAttribute("Uri", definition.Uri), new XAttribute("Name", definition.Name), new XAttribute("Basic", definition.Basic),
+                    new XAttribute("Format", definition.Format.FormatType), new XAttribute("Type", value.GetType().FullName), value.ToString()));
+            }
             foreach (Topic topic in _subTopics)
                 element.Add(topic.Write());
             return element;
@@ -243,7 +248,12 @@ namespace Elnerex.MindManager.Interop
             topic._attributes.Read(element.Element("Attributes"));
             topic._controlStrips.AddRange(element.Elements("ControlStrip").Select(e => e.Value));
             foreach (XElement value in element.Elements("Property"))
-                topic._propertyValues[(string)value.Attribute("Uri")] = Convert.ChangeType(value.Value, System.Type.GetType((string)value.Attribute("Type")));
+            {
+                CustomPropertyDefinition definition = new CustomPropertyDefinition((string)value.Attribute("Uri"), (string)value.Attribute("Name")) { Basic = (bool)value.Attribute("Basic") };
+                definition.Format.FormatType = (MmCustomPropertyFormatType)Enum.Parse(typeof(MmCustomPropertyFormatType), (string)value.Attribute("Format"));
+                topic._propertyDefinitions.Add(definition);
+                topic._propertyValues[definition.Uri] = Convert.ChangeType(value.Value, System.Type.GetType((string)value.Attribute("Type")));
+            }
             foreach (XElement sub in element.Elements("Topic"))
                 topic._subTopics.Add(Read(document, topic, sub));
             return topic;
@@ -271,8 +281,9 @@ namespace Elnerex.MindManager.Interop
     }
 
     /// <summary>
-    /// The business side of a topic. Setting its type to a registered one raises that type's
-    /// BusinessTopicAdded; Refresh raises the type's Refresh.
+    /// The business side of a topic. Setting its type to a registered one gives the topic that
+    /// type's custom properties (keeping the values it has) and raises the type's
+    /// BusinessTopicAdded; setting no type takes them away. Refresh raises the type's Refresh.
     /// </summary>
     public class BusinessTopic
     {
@@ -290,7 +301,19 @@ namespace Elnerex.MindManager.Interop
             {
                 _topic._businessTypeUri = value ?? string.Empty;
                 BusinessType type = _topic.Document._application.BusinessTypeRegistry.Find(_topic._businessTypeUri);
-                if (type != null) type.RaiseBusinessTopicAdded(_topic.Document, _topic);
+                if (type != null || _topic._businessTypeUri == string.Empty)
+                {
+                    _topic._propertyDefinitions.Clear();
+                    if (type == null) _topic._propertyValues.Clear();
+                }
+                if (type == null) return;
+                foreach (CustomPropertyDefinition definition in type.DataContainerDefinition.CustomPropertiesDefinition.CustomPropertyDefinitionCollection)
+                {
+                    CustomPropertyDefinition copy = new CustomPropertyDefinition(definition.Uri, definition.Name) { Basic = definition.Basic };
+                    copy.Format.FormatType = definition.Format.FormatType;
+                    _topic._propertyDefinitions.Add(copy);
+                }
+                type.RaiseBusinessTopicAdded(_topic.Document, _topic);
             }
         }
 
@@ -338,7 +361,7 @@ namespace Elnerex.MindManager.Interop
         }
     }
 
-    /// <summary>The topic's values for the custom properties that its business type defines.</summary>
+    /// <summary>The topic's custom properties, as its business type gave them, and their values.</summary>
     public class CustomProperties
     {
         private readonly Topic _topic;
@@ -352,12 +375,7 @@ namespace Elnerex.MindManager.Interop
         {
             get
             {
-                BusinessType type = _topic.Document._application.BusinessTypeRegistry.Find(_topic._businessTypeUri);
-                List<CustomProperty> properties = new List<CustomProperty>();
-                if (type != null)
-                    foreach (CustomPropertyDefinition definition in type.DataContainerDefinition.CustomPropertiesDefinition.CustomPropertyDefinitionCollection)
-                        properties.Add(new CustomProperty(_topic, definition));
-                return new CustomPropertyCollection(properties);
+                return new CustomPropertyCollection(_topic._propertyDefinitions.Select(definition => new CustomProperty(_topic, definition)).ToList());
             }
         }
 

@@ -59,6 +59,8 @@ namespace DatabaseLinker.Tests
 
         public Document Map { get { return Application.ActiveDocument; } }
 
+        public static Connection TestConnection { get { return Component.connections.First(c => c.name == "Test"); } }
+
         /// <summary>A saved MySQL connection to the test database, with its credentials.</summary>
         public void WriteConnection(string name)
         {

@@ -9,7 +9,7 @@ namespace DatabaseLinker.Tests
         private static Relation Relate(string foreignTable)
         {
             Relation relation = new Relation { uri = Elnerex.Utility.CreateHash(foreignTable), relationName = "Customer's " + foreignTable, primaryTable = "customers", primaryKey = "id", foreignTable = foreignTable, foreignKey = "customer_id" };
-            Component.connections[0].Relations.Add(relation);
+            AddInHost.TestConnection.Relations.Add(relation);
             return relation;
         }
 
@@ -18,7 +18,7 @@ namespace DatabaseLinker.Tests
         {
             host.Map.Selection.RemoveAll();
             host.Map.Selection.Add(customer);
-            string key = Component.connections[0].uri.Replace(DatabaseLinker.UriConnection + ".", string.Empty);
+            string key = AddInHost.TestConnection.uri.Replace(DatabaseLinker.UriConnection + ".", string.Empty);
             Assert.True(Commands.GetCommand(DatabaseLinker.UriCommandRelation + "." + key + "." + relation.uri).Execute());
             return LinkedTopicTests.Record(customer, relation.relationName);
         }

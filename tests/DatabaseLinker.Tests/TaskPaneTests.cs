@@ -88,7 +88,7 @@ namespace DatabaseLinker.Tests
             TestDatabase.Create();
             using (AddInHost host = new AddInHost(false, null, "Test"))
             {
-                Component.connections[0].Tables.Add("orders");
+                AddInHost.TestConnection.Tables.Add("orders");
                 SelectConnection("Test");
                 Assert.Equal(new[] { "customers", "notes", "remarks" }, Control<ComboBox>("comboBox_Table").Items.Cast<object>().Select(t => t.ToString()).OrderBy(t => t));
 
