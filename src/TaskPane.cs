@@ -175,7 +175,7 @@ namespace DatabaseLinker
         {
             if (InvokeRequired)
             {
-                Invoke(new MethodInvoker(UpdateConnections));
+                Invoke(new MethodInvoker(UpdateSettings));
                 return;
             }
             // A new page size makes the current page number meaningless, so paging restarts at

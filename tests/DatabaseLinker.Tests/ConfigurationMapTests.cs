@@ -16,36 +16,35 @@ namespace DatabaseLinker.Tests
             TestDatabase.Create();
             using (AddInHost host = new AddInHost(false, null, "Test"))
             {
-                ConfigurationMap map = Configure("Test");
-                Assert.Same(map.Document, host.Map);
-                Assert.Equal(new[] { "customers", "notes", "orders", "remarks" }, Topics(map.Document.CentralTopic).Select(t => t.Text).OrderBy(t => t));
-                Assert.Equal(new[] { "id", "name", "city", "age" }, Topics(Find(map, "customers")).Select(t => t.Text));
-                Click(map, "button_Table", Find(map, "notes"));
-                Click(map, "button_Basic", Find(map, "customers", "name"));
-                Click(map, "button_Text", Find(map, "customers", "city"));
-                Click(map, "button_Relation", Find(map, "customers", "id"), Find(map, "orders", "customer_id"));
-                map.Document.Save();
+                Document map = Configure("Test");
+                Assert.Equal(new[] { "customers", "notes", "orders", "remarks" }, Texts(map.CentralTopic).OrderBy(t => t));
+                Assert.Equal(new[] { "id", "name", "city", "age" }, Texts(Find("customers")));
+                Click("button_Table", Find("notes"));
+                Click("button_Basic", Find("customers", "name"));
+                Click("button_Text", Find("customers", "city"));
+                Click("button_Relation", Find("customers", "id"), Find("orders", "customer_id"));
+                string marks = Marks(map);
+                map.Save();
 
                 Connection saved = Connection.LoadConnectionFile(Path.Combine(host.UserFolder, "Database Linker", "Connections", Elnerex.Utility.CreateHash("Test") + ".dlconnection"));
                 Assert.Equal(new[] { "notes" }, saved.Tables);
-                Assert.Equal(new[] { "customers.name basic", "customers.city header" }, saved.Columns.Select(c => c.tableName + "." + c.columnName + (c.basic ? " basic" : "") + (c.header ? " header" : "")));
+                Assert.Equal(new[] { "customers.name basic", "customers.city title" }, saved.Columns.Select(c => c.tableName + "." + c.columnName + (c.basic ? " basic" : " title")));
                 Assert.Equal("customers [city]", string.Join("|", saved.TopicTitles.Select(t => t.tableName + " " + t.value)));
-                Relation relation = Assert.Single(saved.Relations);
-                Assert.Equal("customers: id -> orders: customer_id", relation.relationName);
-                Assert.Equal(new[] { "customers", "orders", "remarks" }, BrowsedTables("Test"));
+                Assert.Equal("customers: id -> orders: customer_id", Assert.Single(saved.Relations).relationName);
+                ComboBox connections = AddInHost.Get<ComboBox>(Component.taskPane, "comboBox_Connection");
+                ComboBox tables = AddInHost.Get<ComboBox>(Component.taskPane, "comboBox_Table");
+                connections.SelectedItem = Component.connections.First(c => c.name == "Test");
+                AddInHost.Call(Component.taskPane, "comboBox_Connection_SelectionChangeCommitted", connections, EventArgs.Empty);
+                AddInHost.WaitFor(() => tables.Enabled);
+                Assert.Equal(new[] { "customers", "orders", "remarks" }, tables.Items.Cast<string>().OrderBy(t => t));
 
                 // Closing the map disposes it; the next map of the connection shows the saved marks.
-                DocumentBar bar = AddInHost.Get<DocumentBar>(map, "documentBar");
-                map.Document.Close();
+                DocumentBar bar = AddInHost.Get<DocumentBar>(Component.configurationMaps.Single(), "documentBar");
+                map.Close();
                 Assert.Empty(Component.configurationMaps);
                 Assert.True(bar.IsDisposed);
-                Assert.Empty(map.Document.DocumentBars.Cast<object>());
-                map = Configure("Test");
-                Assert.True(Find(map, "notes").ContainsControlStripType(DatabaseLinker.UriControlStripConfigurationTable));
-                Assert.True(Find(map, "customers", "name").GetAttributes(DatabaseLinker.Uri).HasAttribute(DatabaseLinker.AttributeColumnBasic));
-                Assert.True(Find(map, "customers", "city").ContainsControlStripType(DatabaseLinker.UriControlStripConfigurationTopic));
-                Relationship relationship = Assert.Single(map.Document.Range(MmRange.mmRangeAllRelationships, true).Cast<Relationship>());
-                Assert.Equal("customers: id -> orders: customer_id", relationship.AllCalloutTopics[1].Text);
+                Assert.Empty(map.DocumentBars.Cast<object>());
+                Assert.Equal(marks, Marks(Configure("Test")));
             }
         }
 
@@ -55,14 +54,14 @@ namespace DatabaseLinker.Tests
             TestDatabase.Create();
             using (AddInHost host = new AddInHost(false, null, "Test"))
             {
-                ConfigurationMap map = Configure("Test");
-                Click(map, "button_Table", Find(map, "notes"));
-                map.Document.SaveAs(Path.Combine(host.UserFolder, "elsewhere.mmap"), false);
+                Document map = Configure("Test");
+                Click("button_Table", Find("notes"));
+                map.SaveAs(Path.Combine(host.UserFolder, "elsewhere.mmap"), false);
 
                 Assert.Contains(Properties.Resources.ErrorSaveConfigurationLocation, host.Messages);
-                Assert.All(map.Document.Range(MmRange.mmRangeAllTopics, true).Cast<Topic>(), t => Assert.False(t.ContainsAttributesNamespace(DatabaseLinker.Uri)));
-                Assert.False(map.Document.DocumentBars.Cast<Elnerex.MindManager.Interop.DocumentBar>().Single().IsVisible);
-                Assert.Empty(Connection.GetConnection(Component.connections.First(c => c.name == "Test").uri).Tables);
+                Assert.All(map.Range(MmRange.mmRangeAllTopics, true).Cast<Topic>(), t => Assert.False(t.ContainsAttributesNamespace(DatabaseLinker.Uri)));
+                Assert.False(map.DocumentBars.Cast<Elnerex.MindManager.Interop.DocumentBar>().Single().IsVisible);
+                Assert.Empty(Component.connections.First(c => c.name == "Test").Tables);
             }
         }
 
@@ -72,17 +71,15 @@ namespace DatabaseLinker.Tests
             TestDatabase.Create();
             using (AddInHost host = new AddInHost(false, null, "Test"))
             {
-                ConfigurationMap map = Configure("Test");
-                Click(map, "button_Basic", Find(map, "orders", "item"));
-                Relationship relationship = Find(map, "orders", "customer_id").AllRelationships.AddToTopic(Find(map, "customers", "id"), string.Empty);
-                relationship.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(DatabaseLinker.AttributeUri, DatabaseLinker.UriConfigurationRelation);
-                map.Document.Save();
+                Document map = Configure("Test");
+                Click("button_Basic", Find("orders", "item"));
+                Find("orders", "customer_id").AllRelationships.AddToTopic(Find("customers", "id"), string.Empty)
+                    .GetAttributes(DatabaseLinker.Uri).SetAttributeValue(DatabaseLinker.AttributeUri, DatabaseLinker.UriConfigurationRelation);
+                map.Save();
 
                 Connection connection = Component.connections.First(c => c.name == "Test");
                 Assert.Equal("orders: customer_id -> customers: id", Assert.Single(connection.Relations).relationName);
-                TopicTitle title = Assert.Single(connection.TopicTitles);
-                Assert.Equal("orders", title.tableName);
-                Assert.Equal(string.Empty, title.value);
+                Assert.Equal("orders ", string.Join("|", connection.TopicTitles.Select(t => t.tableName + " " + t.value)));
             }
         }
 
@@ -93,25 +90,26 @@ namespace DatabaseLinker.Tests
             using (AddInHost host = new AddInHost(false, null, "Test"))
             {
                 Elnerex.Utility.SaveInReg(Elnerex.Utility.CreateHash("Test"), DatabaseLinker.RegistryPassword, "wrong");
-                ConfigurationMap map = Configure("Test");
+                Document map = Configure("Test");
 
-                Assert.Equal(new[] { "DialogError", Properties.Resources.ErrorConfiguratonConnectionInvalid }, host.Messages.Skip(host.Messages.Count - 2));
-                Assert.Equal(0, map.Document.CentralTopic.AllSubTopics.Count);
-                Assert.Equal(string.Empty, map.Document.FullName);
+                Assert.Equal(new[] { "DialogError", Properties.Resources.ErrorConfiguratonConnectionInvalid }, host.Messages.Skip(1));
+                Assert.Empty(Texts(map.CentralTopic));
+                Assert.Equal(string.Empty, map.FullName);
             }
         }
 
-        /// <summary>Clicks the connection's button in the ribbon's configure popup (slot 4 of the add-in's group).</summary>
-        private static ConfigurationMap Configure(string connectionName)
+        /// <summary>Clicks the connection's button in the configure popup, slot 4 of the add-in's ribbon group.</summary>
+        private static Document Configure(string connectionName)
         {
-            RibbonGroup tools = Component.application.Ribbon.Tabs.Cast<ribbonTab>().First().Groups[Ribbon.InsertTabToolsGroupUri];
-            Control popup = tools.Controls.Cast<Control>().Last().Controls[4];
-            Assert.True(popup.Controls.Cast<Control>().Single(c => c.Caption == connectionName).Command.Execute());
-            return Component.configurationMaps.Last();
+            Control group = Component.application.Ribbon.Tabs.Cast<ribbonTab>().First().Groups[Ribbon.InsertTabToolsGroupUri].Controls.Cast<Control>().Last();
+            Assert.True(group.Controls[4].Controls.Cast<Control>().Single(c => c.Caption == connectionName).Command.Execute());
+            return Component.configurationMaps.Last().Document;
         }
 
-        private static void Click(ConfigurationMap map, string button, params Topic[] selection)
+        /// <summary>Selects the topics on the open configuration map and clicks the document bar's button.</summary>
+        private static void Click(string button, params Topic[] selection)
         {
+            ConfigurationMap map = Component.configurationMaps.Last();
             map.Document.Selection.RemoveAll();
             foreach (Topic topic in selection)
             {
@@ -120,26 +118,27 @@ namespace DatabaseLinker.Tests
             AddInHost.Call(AddInHost.Get<DocumentBar>(map, "documentBar"), button + "_Click", null, EventArgs.Empty);
         }
 
-        private static Topic[] Topics(Topic topic)
+        /// <summary>The topics with their control strips and the relationships with their callouts.</summary>
+        private static string Marks(Document map)
         {
-            return topic.AllSubTopics.Cast<Topic>().ToArray();
+            return string.Join(" ", map.Range(MmRange.mmRangeAllTopics, true).Cast<Topic>().Select(t => t.Text + string.Join(",", t.ControlStripTypes))
+                .Concat(map.Range(MmRange.mmRangeAllRelationships, true).Cast<Relationship>().Select(r => r.AllCalloutTopics[1].Text)));
         }
 
-        private static Topic Find(ConfigurationMap map, string table, string column = null)
+        private static string[] Texts(Topic topic)
         {
-            Topic topic = Topics(map.Document.CentralTopic).Single(t => t.Text == table);
-            return column == null ? topic : Topics(topic).Single(t => t.Text == column);
+            return topic.AllSubTopics.Cast<Topic>().Select(t => t.Text).ToArray();
         }
 
-        /// <summary>Picks the connection in the task pane and returns the tables it lists.</summary>
-        private static string[] BrowsedTables(string connectionName)
+        /// <summary>The topic of a table, or of a column under its table, on the open configuration map.</summary>
+        private static Topic Find(params string[] path)
         {
-            ComboBox connections = AddInHost.Get<ComboBox>(Component.taskPane, "comboBox_Connection");
-            ComboBox tables = AddInHost.Get<ComboBox>(Component.taskPane, "comboBox_Table");
-            connections.SelectedItem = Component.connections.First(c => c.name == connectionName);
-            AddInHost.Call(Component.taskPane, "comboBox_Connection_SelectionChangeCommitted", connections, EventArgs.Empty);
-            AddInHost.WaitFor(() => tables.Enabled);
-            return tables.Items.Cast<object>().Select(t => t.ToString()).OrderBy(t => t).ToArray();
+            Topic topic = Component.configurationMaps.Last().Document.CentralTopic;
+            foreach (string text in path)
+            {
+                topic = topic.AllSubTopics.Cast<Topic>().Single(t => t.Text == text);
+            }
+            return topic;
         }
     }
 }

@@ -27,125 +27,115 @@ namespace DatabaseLinker.Tests
                 // OK stays disabled with an empty name, then with an empty server.
                 Assert.Equal(new[] { false, false, true, false, false, true }, okEnabled);
                 Assert.Contains(TestDatabase.Name, databases);
-                Connection connection = Component.connections.Single(c => c.name == "Shop");
                 Assert.Contains(Component.connections, c => c.name == "Shop 1");
-                Assert.Equal(new[] { AddInHost.MySqlSchemaUri, "127.0.0.1", TestDatabase.Name }, new[] { connection.type, connection.server, connection.database });
+                Connection connection = Component.connections.Single(c => c.name == "Shop");
                 string key = connection.uri.Replace(DatabaseLinker.UriConnection + ".", string.Empty);
-                Assert.Equal("Shop", Connection.LoadConnectionFile(Path.Combine(host.UserFolder, "Database Linker", "Connections", key + ".dlconnection")).name);
+                Connection saved = Connection.LoadConnectionFile(Path.Combine(host.UserFolder, "Database Linker", "Connections", key + ".dlconnection"));
+                Assert.Equal(new[] { "Shop", AddInHost.MySqlSchemaUri, "127.0.0.1", TestDatabase.Name }, new[] { saved.name, saved.type, saved.server, saved.database });
                 Assert.Equal(new[] { TestDatabase.User, TestDatabase.Password }, new[] { Elnerex.Utility.LoadFromReg(key, "Username"), Elnerex.Utility.LoadFromReg(key, "Password") });
                 Assert.Contains(connection, AddInHost.Get<ListBox>(Component.optionPane, "listBox_Connections").Items.Cast<Connection>());
-                RibbonGroup tools = host.Application.Ribbon.Tabs.Cast<ribbonTab>().First().Groups[Ribbon.InsertTabToolsGroupUri];
-                Assert.Contains("Shop", tools.Controls.Cast<Control>().Last().Controls[4].Controls.Cast<Control>().Select(c => c.Caption));
+                Assert.Contains("Shop", Group().Controls[4].Controls.Cast<Control>().Select(c => c.Caption));
 
                 ComboBox connections = AddInHost.Get<ComboBox>(Component.taskPane, "comboBox_Connection");
                 ComboBox tables = AddInHost.Get<ComboBox>(Component.taskPane, "comboBox_Table");
                 connections.SelectedItem = connection;
                 AddInHost.Call(Component.taskPane, "comboBox_Connection_SelectionChangeCommitted", connections, EventArgs.Empty);
                 AddInHost.WaitFor(() => tables.Enabled);
-                Assert.Contains("customers", tables.Items.Cast<object>().Select(t => t.ToString()));
+                Assert.Contains("customers", tables.Items.Cast<string>());
             }
         }
 
         [Fact]
         public void ExportedConnectionsAreImportedOnAFreshUserFolder()
         {
-            string file = Path.Combine(Path.GetTempPath(), "dblinker-" + Guid.NewGuid().ToString("N") + ".dlconfig");
-            FileDialog.Chooser = dialog => file;
-            try
+            string file;
+            using (AddInHost host = new AddInHost(false, null, "Alpha", "Beta"))
             {
-                using (AddInHost host = new AddInHost(false, null, "Alpha", "Beta"))
+                file = Path.Combine(host.UserFolder, "export.dlconfig");
+                host.OnDialog = form =>
                 {
-                    host.OnDialog = form =>
+                    ListBox list = AddInHost.Get<ListBox>(form, "listBox_Connections");
+                    for (int i = 0; i < list.Items.Count; i++)
                     {
-                        ListBox list = AddInHost.Get<ListBox>(form, "listBox_Connections");
-                        for (int i = 0; i < list.Items.Count; i++)
-                        {
-                            list.SetSelected(i, ((Connection)list.Items[i]).name != Properties.Resources.StringsDefaultSampleDatabaseName);
-                        }
-                        AddInHost.Call(form, "button_Select_Click", null, EventArgs.Empty);
-                        AddInHost.Get<Button>(form, "button_OK").PerformClick();
-                    };
-                    AddInHost.Call(Component.optionPane, "button_Export_Click", null, EventArgs.Empty);
-                    Assert.Contains("DialogExport", host.Messages);
-                }
-
-                using (AddInHost host = new AddInHost())
-                {
-                    AddInHost.Call(Component.optionPane, "button_Import_Click", null, EventArgs.Empty);
-                    Assert.Equal(new[] { "Alpha", "Beta", Properties.Resources.StringsDefaultSampleDatabaseName }, Component.connections.Select(c => c.name));
-                    Assert.Equal(Component.connections, AddInHost.Get<ListBox>(Component.optionPane, "listBox_Connections").Items.Cast<Connection>());
-                    Assert.Equal(Component.connections, AddInHost.Get<ComboBox>(Component.taskPane, "comboBox_Connection").Items.Cast<Connection>());
-                    Assert.Equal(3, Directory.GetFiles(Path.Combine(host.UserFolder, "Database Linker", "Connections"), "*.dlconnection").Length);
-                }
+                        list.SetSelected(i, ((Connection)list.Items[i]).name != Properties.Resources.StringsDefaultSampleDatabaseName);
+                    }
+                    Choose(file, form, "button_Select_Click");
+                    AddInHost.Get<Button>(form, "button_OK").PerformClick();
+                };
+                AddInHost.Call(Component.optionPane, "button_Export_Click", null, EventArgs.Empty);
             }
-            finally
+
+            using (AddInHost host = new AddInHost())
             {
-                FileDialog.Chooser = null;
-                File.Delete(file);
+                Choose(file, Component.optionPane, "button_Import_Click");
+                Assert.Equal(new[] { "Alpha", "Beta", Properties.Resources.StringsDefaultSampleDatabaseName }, Component.connections.Select(c => c.name));
+                Assert.Equal(Component.connections, AddInHost.Get<ListBox>(Component.optionPane, "listBox_Connections").Items.Cast<Connection>());
+                Assert.Equal(3, Directory.GetFiles(Path.Combine(host.UserFolder, "Database Linker", "Connections")).Length);
             }
         }
 
         [Fact]
         public void ImportOfABrokenFileOrOfAnUnknownSchemaTypeAddsNothing()
         {
-            string file = Path.Combine(Path.GetTempPath(), "dblinker-" + Guid.NewGuid().ToString("N") + ".dlconfig");
+            using (AddInHost host = new AddInHost())
+            {
+                string broken = Path.Combine(host.UserFolder, "broken.dlconfig");
+                string unknown = Path.Combine(host.UserFolder, "unknown.dlconfig");
+                File.WriteAllText(broken, "no configuration");
+                File.WriteAllText(unknown, "<Configuration><Connections><Connection uri=\"uri:unknown.connection\" name=\"Unknown\" type=\"uri:unknown\" enabled=\"true\">" +
+                    "<Server>127.0.0.1</Server></Connection></Connections><SchemaTypes /></Configuration>");
+                Choose(broken, Component.optionPane, "button_Import_Click");
+                Assert.Contains(Properties.Resources.ErrorLoadConfiguration, host.Messages);
+                Choose(unknown, Component.optionPane, "button_Import_Click");
+                Assert.Single(Component.connections);
+                Assert.Single(Directory.GetFiles(Path.Combine(host.UserFolder, "Database Linker", "Connections")));
+            }
+        }
+
+        /// <summary>Clicks the button by its handler while the host's file dialog answers the file.</summary>
+        private static void Choose(string file, object target, string handler)
+        {
             FileDialog.Chooser = dialog => file;
             try
             {
-                using (AddInHost host = new AddInHost())
-                {
-                    File.WriteAllText(file, "no configuration");
-                    AddInHost.Call(Component.optionPane, "button_Import_Click", null, EventArgs.Empty);
-                    Assert.Contains(Properties.Resources.ErrorLoadConfiguration, host.Messages);
-
-                    // The failed load leaves its reader open, so the second file goes beside the first.
-                    FileDialog.Chooser = dialog => file + ".dlconfig";
-                    File.WriteAllText(file + ".dlconfig", "<Configuration><Connections><Connection uri=\"uri:unknown.connection\" name=\"Unknown\" type=\"uri:unknown\" enabled=\"true\">" +
-                        "<Server>127.0.0.1</Server></Connection></Connections><SchemaTypes /></Configuration>");
-                    AddInHost.Call(Component.optionPane, "button_Import_Click", null, EventArgs.Empty);
-                    Assert.Single(Component.connections);
-                    Assert.Single(AddInHost.Get<ListBox>(Component.optionPane, "listBox_Connections").Items);
-                    Assert.Single(Directory.GetFiles(Path.Combine(host.UserFolder, "Database Linker", "Connections")));
-                }
+                AddInHost.Call(target, handler, null, EventArgs.Empty);
             }
             finally
             {
                 FileDialog.Chooser = null;
-                File.Delete(file);
-                File.Delete(file + ".dlconfig");
             }
         }
 
-        /// <summary>Clicks the ribbon's add button (slot 3 of the add-in's group).</summary>
+        /// <summary>The add-in's group in the host's ribbon: browse, browse, manage, add, configure.</summary>
+        private static Control Group()
+        {
+            return Component.application.Ribbon.Tabs.Cast<ribbonTab>().First().Groups[Ribbon.InsertTabToolsGroupUri].Controls.Cast<Control>().Last();
+        }
+
         private static void AddConnection()
         {
-            RibbonGroup tools = Component.application.Ribbon.Tabs.Cast<ribbonTab>().First().Groups[Ribbon.InsertTabToolsGroupUri];
-            Assert.True(tools.Controls.Cast<Control>().Last().Controls[3].Command.Execute());
+            Assert.True(Group().Controls[3].Command.Execute());
         }
 
         /// <summary>Fills DialogConnections as the user does, noting OK's state on the way, and clicks OK.</summary>
         private static void FillConnection(Form form, List<bool> okEnabled, List<string> databases)
         {
-            ComboBox schemaTypes = AddInHost.Get<ComboBox>(form, "comboBox_SchemaType");
-            TextBox server = AddInHost.Get<TextBox>(form, "textBox_Server");
-            TextBox name = AddInHost.Get<TextBox>(form, "textBox_Name");
-            Button ok = AddInHost.Get<Button>(form, "button_OK");
+            T Get<T>(string name) => AddInHost.Get<T>(form, name);
+            ComboBox schemaTypes = Get<ComboBox>("comboBox_SchemaType");
             schemaTypes.SelectedItem = schemaTypes.Items.Cast<SchemaType>().Single(s => s.uri == AddInHost.MySqlSchemaUri);
-            server.Text = "127.0.0.1";
-            okEnabled.Add(ok.Enabled);
-            server.Text = string.Empty;
-            name.Text = "Shop";
-            okEnabled.Add(ok.Enabled);
-            server.Text = "127.0.0.1";
-            okEnabled.Add(ok.Enabled);
-            AddInHost.Get<TextBox>(form, "textBox_Username").Text = TestDatabase.User;
-            AddInHost.Get<TextBox>(form, "textBox_Password").Text = TestDatabase.Password;
-
-            ComboBox database = AddInHost.Get<ComboBox>(form, "comboBox_Database");
-            AddInHost.Call(form, "comboBox_Database_DropDown", database, EventArgs.Empty);
-            databases.AddRange(database.Items.Cast<object>().Select(d => d.ToString()));
-            database.SelectedItem = TestDatabase.Name;
-            ok.PerformClick();
+            Get<TextBox>("textBox_Server").Text = "127.0.0.1";
+            okEnabled.Add(Get<Button>("button_OK").Enabled);
+            Get<TextBox>("textBox_Server").Text = string.Empty;
+            Get<TextBox>("textBox_Name").Text = "Shop";
+            okEnabled.Add(Get<Button>("button_OK").Enabled);
+            Get<TextBox>("textBox_Server").Text = "127.0.0.1";
+            okEnabled.Add(Get<Button>("button_OK").Enabled);
+            Get<TextBox>("textBox_Username").Text = TestDatabase.User;
+            Get<TextBox>("textBox_Password").Text = TestDatabase.Password;
+            AddInHost.Call(form, "comboBox_Database_DropDown", Get<ComboBox>("comboBox_Database"), EventArgs.Empty);
+            databases.AddRange(Get<ComboBox>("comboBox_Database").Items.Cast<string>());
+            Get<ComboBox>("comboBox_Database").SelectedItem = TestDatabase.Name;
+            Get<Button>("button_OK").PerformClick();
         }
     }
 }

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Elnerex.MindManager.Interop;
-using Microsoft.Win32;
 using Xunit;
 using Control = Elnerex.MindManager.Interop.Control;
 using HostOptionPane = Elnerex.MindManager.Interop.OptionPane;
@@ -20,11 +19,7 @@ namespace DatabaseLinker.Tests
             using (AddInHost host = new AddInHost(false, null, "Test"))
             {
                 userFolder = host.UserFolder;
-                ComboBox tables = Pane<ComboBox>("comboBox_Table");
-                SelectConnection("Test");
-                tables.SelectedItem = "customers";
-                AddInHost.Call(Component.taskPane, "comboBox_Table_SelectionChangeCommitted", tables, EventArgs.Empty);
-                Assert.Equal(string.Format(Properties.Resources.StringsRecordCount, 1, 10, 25), Pane<Label>("label_ShownRecords").Text);
+                Assert.Equal(string.Format(Properties.Resources.StringsRecordCount, 1, 10, 25), BrowseCustomers());
 
                 HostOptionPane pane = Manage();
                 Assert.True(pane.IsShown);
@@ -40,11 +35,12 @@ namespace DatabaseLinker.Tests
                 Assert.True(host.Application.TaskPanes[1].TabVisible);
             }
 
-            // The next start shows the saved values in the option pane.
+            // The next start pages by the saved count and shows the saved values in the option pane.
             using (AddInHost host = new AddInHost(false, userFolder))
             {
+                Assert.Equal(string.Format(Properties.Resources.StringsRecordCount, 1, 5, 25), BrowseCustomers());
                 Manage();
-                Assert.Equal(new object[] { 5m, 3m, true }, new object[] { Option<NumericUpDown>("numericUpDown_ShownRecords").Value, Option<NumericUpDown>("numericUpDown_ShownRelations").Value, Option<CheckBox>("checkBox_ShowTaskPaneTab").Checked });
+                Assert.Equal(new object[] { 5, 3, true }, new object[] { Component.optionPane.ShownRecords, Component.optionPane.ShownRelations, Component.optionPane.ShowTaskPaneTab });
             }
         }
 
@@ -70,20 +66,24 @@ namespace DatabaseLinker.Tests
                 AddInHost.Call(Component.optionPane, "button_Delete_Click", null, EventArgs.Empty);
 
                 Assert.False(File.Exists(Path.Combine(host.UserFolder, "Database Linker", "Connections", key + ".dlconnection")));
-                Assert.Null(Registry.CurrentUser.OpenSubKey(@"Software\Elnerex\MindManager\9\AddIns\Elnerex.DatabaseLinker.AddIn.2\Connections\" + key));
+                Assert.Null(Elnerex.Utility.LoadFromReg(key, DatabaseLinker.RegistryUsername));
                 Assert.DoesNotContain(Component.connections, c => c.name == "Test");
                 Assert.Equal(Component.connections, list.Items.Cast<Connection>());
                 Assert.Equal(Component.connections, Pane<ComboBox>("comboBox_Connection").Items.Cast<Connection>());
-                RibbonGroup tools = host.Application.Ribbon.Tabs.Cast<ribbonTab>().First().Groups[Ribbon.InsertTabToolsGroupUri];
-                Assert.Equal(Component.connections.Select(c => c.name), tools.Controls.Cast<Control>().Last().Controls[4].Controls.Cast<Control>().Select(c => c.Caption).OrderBy(c => c));
+                Assert.Equal(Component.connections.Select(c => c.name), Group().Controls[4].Controls.Cast<Control>().Select(c => c.Caption).OrderBy(c => c));
             }
         }
 
-        /// <summary>Clicks the ribbon's manage button (slot 2 of the add-in's group); returns the host's option pane.</summary>
+        /// <summary>The add-in's group in the host's ribbon: browse, browse, manage, add, configure.</summary>
+        private static Control Group()
+        {
+            return Component.application.Ribbon.Tabs.Cast<ribbonTab>().First().Groups[Ribbon.InsertTabToolsGroupUri].Controls.Cast<Control>().Last();
+        }
+
+        /// <summary>Clicks the ribbon's manage button; returns the host's option pane.</summary>
         private static HostOptionPane Manage()
         {
-            RibbonGroup tools = Component.application.Ribbon.Tabs.Cast<ribbonTab>().First().Groups[Ribbon.InsertTabToolsGroupUri];
-            Assert.True(tools.Controls.Cast<Control>().Last().Controls[2].Command.Execute());
+            Assert.True(Group().Controls[2].Command.Execute());
             return Component.application.OptionPanes.Cast<HostOptionPane>().Single();
         }
 
@@ -97,12 +97,17 @@ namespace DatabaseLinker.Tests
             return AddInHost.Get<T>(Component.taskPane, name);
         }
 
-        private static void SelectConnection(string name)
+        /// <summary>Picks the test connection and its customers table in the task pane; returns the record count label.</summary>
+        private static string BrowseCustomers()
         {
             ComboBox connections = Pane<ComboBox>("comboBox_Connection");
-            connections.SelectedItem = Component.connections.First(c => c.name == name);
+            ComboBox tables = Pane<ComboBox>("comboBox_Table");
+            connections.SelectedItem = Component.connections.First(c => c.name == "Test");
             AddInHost.Call(Component.taskPane, "comboBox_Connection_SelectionChangeCommitted", connections, EventArgs.Empty);
-            AddInHost.WaitFor(() => Pane<ComboBox>("comboBox_Table").Enabled);
+            AddInHost.WaitFor(() => tables.Enabled);
+            tables.SelectedItem = "customers";
+            AddInHost.Call(Component.taskPane, "comboBox_Table_SelectionChangeCommitted", tables, EventArgs.Empty);
+            return Pane<Label>("label_ShownRecords").Text;
         }
     }
 }
