@@ -183,6 +183,17 @@ namespace Elnerex.MindManager.Interop
             return topic;
         }
 
+        /// <summary>The user pastes a copy of a topic, with its attributes, business type and properties, as a subtopic.</summary>
+        public Topic Paste(Topic source)
+        {
+            Topic topic = Read(Document, this, source.Write());
+            foreach (Topic copy in topic.Descendants())
+                copy.Guid = System.Guid.NewGuid().ToString("B");
+            _subTopics.Add(topic);
+            Document._application.Events.Raise(MmEventFlag.mmEventFlagObjectAdded, topic);
+            return topic;
+        }
+
         public void Delete()
         {
             if (ParentTopic != null) ParentTopic._subTopics.Remove(this);

@@ -31,12 +31,16 @@ namespace DatabaseLinker.Tests
                 Assert.Equal(new[] { "customers.name basic", "customers.city title" }, saved.Columns.Select(c => c.tableName + "." + c.columnName + (c.basic ? " basic" : " title")));
                 Assert.Equal("customers [city]", string.Join("|", saved.TopicTitles.Select(t => t.tableName + " " + t.value)));
                 Assert.Equal("customers: id -> orders: customer_id", Assert.Single(saved.Relations).relationName);
-                ComboBox connections = AddInHost.Get<ComboBox>(Component.taskPane, "comboBox_Connection");
-                ComboBox tables = AddInHost.Get<ComboBox>(Component.taskPane, "comboBox_Table");
-                connections.SelectedItem = Component.connections.First(c => c.name == "Test");
-                AddInHost.Call(Component.taskPane, "comboBox_Connection_SelectionChangeCommitted", connections, EventArgs.Empty);
-                AddInHost.WaitFor(() => tables.Enabled);
-                Assert.Equal(new[] { "customers", "orders", "remarks" }, tables.Items.Cast<string>().OrderBy(t => t));
+                TaskPaneTests.SelectConnection("Test");
+                Assert.Equal(new[] { "customers", "orders", "remarks" }, TaskPaneTests.Control<ComboBox>("comboBox_Table").Items.Cast<string>().OrderBy(t => t));
+
+                // Records added now get the title template, the basic column and the relation command.
+                TaskPaneTests.SelectTable("customers");
+                TaskPaneTests.AddToMap("allNewMapToolStripMenuItem");
+                Topic record = host.Map.CentralTopic.AllSubTopics[1];
+                Assert.Equal("Bergen", record.Text);
+                Assert.Equal(new[] { "name" }, record.DataContainer.CustomProperties.CustomPropertyCollection.Cast<CustomProperty>().Where(p => p.Basic).Select(p => p.Uri));
+                Assert.NotNull(Commands.GetCommand(DatabaseLinker.UriCommandRelation + "." + Elnerex.Utility.CreateHash("Test") + "." + saved.Relations[0].uri));
 
                 // Closing the map disposes it; the next map of the connection shows the saved marks.
                 DocumentBar bar = AddInHost.Get<DocumentBar>(Component.configurationMaps.Single(), "documentBar");

@@ -37,6 +37,20 @@ namespace DatabaseLinker.Tests
         }
 
         [Fact]
+        public void APastedLinkedTopicGetsItsBusinessType()
+        {
+            TestDatabase.Create();
+            using (AddInHost host = new AddInHost(false, null, "Test"))
+            {
+                TaskPaneTests.BrowseCustomers();
+                TaskPaneTests.AddToMap("allCentralTopicToolStripMenuItem", 0);
+                Component.connections.RemoveAll(c => c.name == "Test");
+                Topic copy = host.Map.CentralTopic.Paste(host.Map.CentralTopic.AllSubTopics[1]);
+                Assert.Equal(DatabaseLinker.UriBusinessTypeVariationNoConnection, copy.BusinessTopic.BusinessTypeVariationUri);
+            }
+        }
+
+        [Fact]
         public void AModifiedTopicOfAnExternalMapThatLostItsTypeLosesItsLink()
         {
             TestDatabase.Create();

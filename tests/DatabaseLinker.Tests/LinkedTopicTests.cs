@@ -32,6 +32,13 @@ namespace DatabaseLinker.Tests
                 Assert.Equal("Customer 01: Rome", topic.Text);
                 Assert.Equal("Rome", topic.DataContainer.CustomProperties.GetCustomPropertyValue("city"));
 
+                // A failed read shows the error and leaves the topic as it is.
+                TestDatabase.Execute("RENAME TABLE dblinker_tests.customers TO dblinker_tests.gone");
+                topic.BusinessTopic.Refresh();
+                Assert.Contains("DialogError", host.Messages);
+                Assert.Equal("Customer 01: Rome", topic.Text);
+                TestDatabase.Execute("RENAME TABLE dblinker_tests.gone TO dblinker_tests.customers");
+
                 TestDatabase.Execute("DELETE FROM dblinker_tests.customers WHERE id = 1");
                 topic.BusinessTopic.Refresh();
                 Assert.Equal(DatabaseLinker.UriBusinessTypeOffline, topic.BusinessTopic.BusinessTypeUri);
