@@ -164,27 +164,18 @@ namespace DatabaseLinker
         #region private methods ------------------------------------------------------------------
         private void Initialize()
         {
-            _edit = AddCommand(DatabaseLinker.UriCommandEdit, Properties.Resources.CommandEdit);
-            _edit.UpdateState += new UpdateStateEventHandler(_edit_UpdateState);
-            _edit.Click += new ClickEventHandler(_edit_Click);
-
-            _info = AddCommand(DatabaseLinker.UriCommandInfo, Properties.Resources.CommandInfo);
-            _info.UpdateState += new UpdateStateEventHandler(_info_UpdateState);
-            _info.Click += new ClickEventHandler(_info_Click);
-
-            _disconnect = AddCommand(DatabaseLinker.UriCommandDisconnect, Properties.Resources.CommandDisconnect);
-            _disconnect.UpdateState += new UpdateStateEventHandler(_disconnect_UpdateState);
-            _disconnect.Click += new ClickEventHandler(_disconnect_Click);
-
-            _convert = AddCommand(DatabaseLinker.UriCommandConvert, Properties.Resources.CommandConvert);
-            _convert.UpdateState += new UpdateStateEventHandler(_convert_UpdateState);
-            _convert.Click += new ClickEventHandler(_convert_Click);
+            _edit = AddCommand(DatabaseLinker.UriCommandEdit, Properties.Resources.CommandEdit, _edit_UpdateState, _edit_Click);
+            _info = AddCommand(DatabaseLinker.UriCommandInfo, Properties.Resources.CommandInfo, _info_UpdateState, _info_Click);
+            _disconnect = AddCommand(DatabaseLinker.UriCommandDisconnect, Properties.Resources.CommandDisconnect, _disconnect_UpdateState, _disconnect_Click);
+            _convert = AddCommand(DatabaseLinker.UriCommandConvert, Properties.Resources.CommandConvert, _convert_UpdateState, _convert_Click);
         }
 
-        private Command AddCommand(String uri, String caption)
+        private Command AddCommand(String uri, String caption, UpdateStateEventHandler updateState, ClickEventHandler click)
         {
             Command command = _commands.Add(DatabaseLinker.AddInName, uri);
             command.Caption = caption;
+            command.UpdateState += updateState;
+            command.Click += click;
             return command;
         }
 

@@ -106,20 +106,16 @@ namespace DatabaseLinker
 			}
 
 			string path = _application.GetPath(MmDirectory.mmDirectoryApplication);
-			_browseLarge = AddCommand(DatabaseLinker.UriCommandBrowseDatabasesLarge, Properties.Resources.CommandBrowseDatabases, Properties.Resources.CommandBrowseDatabasesToolTip, path + DatabaseLinker.ImagePathCommandBrowseDatabasesLarge);
-			_browseLarge.UpdateState += new UpdateStateEventHandler(_browse_UpdateState);
-			_browseLarge.Click += new ClickEventHandler(_browse_Click);
-			_browse = AddCommand(DatabaseLinker.UriCommandBrowseDatabases, Properties.Resources.CommandBrowseDatabases, Properties.Resources.CommandBrowseDatabasesToolTip, path + DatabaseLinker.ImagePathCommandBrowseDatabases);
-			_browse.UpdateState += new UpdateStateEventHandler(_browse_UpdateState);
-			_browse.Click += new ClickEventHandler(_browse_Click);
-			_manage = AddCommand(DatabaseLinker.UriCommandManageConnections, Properties.Resources.CommandManageConnections, Properties.Resources.CommandManageConnectionsToolTip, null);
-			_manage.UpdateState += new UpdateStateEventHandler(_manage_UpdateState);
-			_manage.Click += new ClickEventHandler(_manage_Click);
-			_add = AddCommand(DatabaseLinker.UriCommandAddConnection, Properties.Resources.CommandAddConnection, Properties.Resources.CommandAddConnectionToolTip, null);
-			_add.UpdateState += new UpdateStateEventHandler(_add_UpdateState);
-			_add.Click += new ClickEventHandler(_add_Click);
-			_configure = AddCommand(DatabaseLinker.UriCommandConfigureConnection, Properties.Resources.CommandConfigureConnection, Properties.Resources.CommandConfigureConnectionToolTip, null);
-			_configure.UpdateState += new UpdateStateEventHandler(_configure_UpdateState);
+			_browseLarge = AddCommand(DatabaseLinker.UriCommandBrowseDatabasesLarge, Properties.Resources.CommandBrowseDatabases, Properties.Resources.CommandBrowseDatabasesToolTip,
+				path + DatabaseLinker.ImagePathCommandBrowseDatabasesLarge, _browse_UpdateState, _browse_Click);
+			_browse = AddCommand(DatabaseLinker.UriCommandBrowseDatabases, Properties.Resources.CommandBrowseDatabases, Properties.Resources.CommandBrowseDatabasesToolTip,
+				path + DatabaseLinker.ImagePathCommandBrowseDatabases, _browse_UpdateState, _browse_Click);
+			_manage = AddCommand(DatabaseLinker.UriCommandManageConnections, Properties.Resources.CommandManageConnections, Properties.Resources.CommandManageConnectionsToolTip,
+				null, _manage_UpdateState, _manage_Click);
+			_add = AddCommand(DatabaseLinker.UriCommandAddConnection, Properties.Resources.CommandAddConnection, Properties.Resources.CommandAddConnectionToolTip,
+				null, _add_UpdateState, _add_Click);
+			_configure = AddCommand(DatabaseLinker.UriCommandConfigureConnection, Properties.Resources.CommandConfigureConnection, Properties.Resources.CommandConfigureConnectionToolTip,
+				null, _configure_UpdateState, null);
 
 			_databases = _ribbonGroupMap.Controls.AddGroup(Properties.Resources.RibbonGroupCaption, _ribbonGroupMap.Controls.Count);
 			_databases.Controls.AddButton(_browseLarge, 0);
@@ -129,12 +125,14 @@ namespace DatabaseLinker
 			_databases.Controls.AddButton(_configure, 4);
 		}
 
-		private Command AddCommand(string uri, string caption, string toolTip, string imagePath)
+		private Command AddCommand(string uri, string caption, string toolTip, string imagePath, UpdateStateEventHandler updateState, ClickEventHandler click)
 		{
 			Command command = _application.Commands.Add(DatabaseLinker.AddInName, uri);
 			command.Caption = caption;
 			command.ToolTip = toolTip;
 			command.ImagePath = imagePath;
+			command.UpdateState += updateState;
+			command.Click += click;
 			return command;
 		}
 

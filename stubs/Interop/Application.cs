@@ -46,16 +46,10 @@ namespace Elnerex.MindManager.Interop
         public OptionPanes OptionPanes { get; }
         public Utilities Utilities { get; }
         public Ribbon Ribbon { get; }
-        public int LastHelpId { get; private set; }
 
         public string GetPath(MmDirectory directory)
         {
             return _paths[directory];
-        }
-
-        public void SetPath(MmDirectory directory, string path)
-        {
-            _paths[directory] = path;
         }
 
         public bool GetTrialExpired()
@@ -82,9 +76,9 @@ namespace Elnerex.MindManager.Interop
             return !_notModifyingNamespaces.Contains(namespaceUri);
         }
 
+        /// <summary>No help file comes with the stand-in.</summary>
         public void ShowHelp(int helpId)
         {
-            LastHelpId = helpId;
         }
 
         public FileDialog GetFileDialog(MmFileDialogType type)

@@ -151,20 +151,6 @@ namespace Elnerex.MindManager.Interop
         public event CanDefinePropertiesEventHandler CanDefineProperties;
         public event CanShowBasicOrAllPropertiesEventHandler CanShowBasicOrAllProperties;
 
-        /// <summary>What the user may do in the property editor, as the handlers answer it.</summary>
-        public bool QueryCanDefineProperties()
-        {
-            bool can = true;
-            if (CanDefineProperties != null) CanDefineProperties(out can);
-            return can;
-        }
-
-        public bool QueryCanShowBasicOrAllProperties()
-        {
-            bool can = true;
-            if (CanShowBasicOrAllProperties != null) CanShowBasicOrAllProperties(out can);
-            return can;
-        }
     }
 
     public class CustomPropertyDefinitionCollection : IEnumerable
@@ -228,10 +214,6 @@ namespace Elnerex.MindManager.Interop
             return _types.Any(t => t.Uri == uri);
         }
 
-        public ControlStripType Find(string uri)
-        {
-            return _types.FirstOrDefault(t => t.Uri == uri);
-        }
     }
 
     public class ControlStripType

@@ -19,8 +19,6 @@ namespace Elnerex.MindManager.Interop
             _application = application;
         }
 
-        public int Count { get { return _documents.Count; } }
-
         public Document Add(bool visible)
         {
             Document document = new Document(_application);

@@ -56,12 +56,10 @@ namespace Elnerex.MindManager.Interop
         public string ToolTip { get; }
         public bool Visible { get; set; }
         public bool TabVisible { get; set; }
-        public bool IsActive { get; private set; }
 
         public void Activate()
         {
             Visible = true;
-            IsActive = true;
         }
 
         public void Delete()

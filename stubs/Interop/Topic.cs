@@ -156,7 +156,6 @@ namespace Elnerex.MindManager.Interop
         public Title Title { get; }
         public BusinessTopic BusinessTopic { get; }
         public DataContainer DataContainer { get; }
-        public bool IsCenteredInView { get; private set; }
 
         public string Text
         {
@@ -194,15 +193,9 @@ namespace Elnerex.MindManager.Interop
             return topic;
         }
 
-        public void Delete()
-        {
-            if (ParentTopic != null) ParentTopic._subTopics.Remove(this);
-            Document._relationships.RemoveAll(r => r.ConnectedObject1 == this || r.ConnectedObject2 == this);
-        }
-
+        /// <summary>The stand-in draws no map, so there is no view to move.</summary>
         public void CenterInView()
         {
-            IsCenteredInView = true;
         }
 
         public bool ContainsControlStripType(string uri)
@@ -477,10 +470,6 @@ namespace Elnerex.MindManager.Interop
         public string Name { get; }
         public CalloutTopics AllCalloutTopics { get { return new CalloutTopics(this); } }
 
-        public void Delete()
-        {
-            Document._relationships.Remove(this);
-        }
     }
 
     /// <summary>Callout topics of a relationship; indexed from 1 like the host's collections.</summary>
