@@ -38,6 +38,9 @@ namespace Host
                 Array custom = new object[0];
                 Connect connect = new Connect();
                 connect.OnConnection(application, ext_ConnectMode.ext_cm_Startup, null, ref custom);
+                // Like the host at its start, the window opens with the registered task panes shown.
+                foreach (Mm.TaskPane pane in application.TaskPanes)
+                    pane.Activate();
                 HostForm form = new HostForm(application);
                 form.FormClosing += (sender, e) => connect.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
                 System.Windows.Forms.Application.Run(form);
