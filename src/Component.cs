@@ -117,12 +117,21 @@ namespace DatabaseLinker
                 Thread.Sleep(500);
             }
 
-            taskPane.UpdateConnections();
-            ribbon.UpdateConnections();
-            optionPane.UpdateConnections();
+            UpdateConnections();
 
             taskPane.UpdateSettings();
             _taskPane.TabVisible = settings.ShowTaskPaneTab;
+        }
+
+        /// <summary>
+        /// Refills the connection lists of the task pane, the ribbon and the option pane after a
+        /// connection was added, deleted or imported.
+        /// </summary>
+        internal static void UpdateConnections()
+        {
+            taskPane.UpdateConnections();
+            ribbon.UpdateConnections();
+            optionPane.UpdateConnections();
         }
         #endregion
 

@@ -171,9 +171,7 @@ namespace DatabaseLinker
 
             Component.connections.Sort();
 
-            Component.taskPane.UpdateConnections();
-            Component.ribbon.UpdateConnections();
-            Component.optionPane.UpdateConnections();
+            Component.UpdateConnections();
         }
 
         #endregion

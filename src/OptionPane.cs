@@ -130,9 +130,7 @@ namespace DatabaseLinker
             Utility.DeleteFile(Utility.UserDir + DatabaseLinker.FolderConnection + "\\" + key + DatabaseLinker.ExtensionConnection);
             Utility.RemoveKey(key);
 
-            Component.taskPane.UpdateConnections();
-            Component.ribbon.UpdateConnections();
-            Component.optionPane.UpdateConnections();
+            Component.UpdateConnections();
         }
 
         private void button_Export_Click(object sender, EventArgs e)
@@ -188,9 +186,7 @@ namespace DatabaseLinker
                     Component.schemaTypes.Sort();
                     Component.connections.Sort();
 
-                    Component.taskPane.UpdateConnections();
-                    Component.ribbon.UpdateConnections();
-                    Component.optionPane.UpdateConnections();
+                    Component.UpdateConnections();
                 }
             }
 

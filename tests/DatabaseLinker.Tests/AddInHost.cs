@@ -61,6 +61,12 @@ namespace DatabaseLinker.Tests
 
         public static Connection TestConnection { get { return Component.connections.First(c => c.name == "Test"); } }
 
+        /// <summary>The add-in's group in the host's ribbon: browse, browse, manage, add, configure.</summary>
+        public static Elnerex.MindManager.Interop.Controls RibbonGroup
+        {
+            get { return Component.application.Ribbon.Tabs.Cast<ribbonTab>().Single().Groups[Ribbon.InsertTabToolsGroupUri].Controls.Cast<Elnerex.MindManager.Interop.Control>().Single().Controls; }
+        }
+
         /// <summary>A saved MySQL connection to the test database, with its credentials.</summary>
         public void WriteConnection(string name)
         {

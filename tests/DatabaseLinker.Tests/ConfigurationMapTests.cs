@@ -105,8 +105,7 @@ namespace DatabaseLinker.Tests
         /// <summary>Clicks the connection's button in the configure popup, slot 4 of the add-in's ribbon group.</summary>
         private static Document Configure(string connectionName)
         {
-            Control group = Component.application.Ribbon.Tabs.Cast<ribbonTab>().First().Groups[Ribbon.InsertTabToolsGroupUri].Controls.Cast<Control>().Last();
-            Assert.True(group.Controls[4].Controls.Cast<Control>().Single(c => c.Caption == connectionName).Command.Execute());
+            Assert.True(AddInHost.RibbonGroup[4].Controls.Cast<Control>().Single(c => c.Caption == connectionName).Command.Execute());
             return Component.configurationMaps.Last().Document;
         }
 

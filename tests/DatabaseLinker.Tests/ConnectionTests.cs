@@ -34,14 +34,10 @@ namespace DatabaseLinker.Tests
                 Assert.Equal(new[] { "Shop", AddInHost.MySqlSchemaUri, "127.0.0.1", TestDatabase.Name }, new[] { saved.name, saved.type, saved.server, saved.database });
                 Assert.Equal(new[] { TestDatabase.User, TestDatabase.Password }, new[] { Elnerex.Utility.LoadFromReg(key, "Username"), Elnerex.Utility.LoadFromReg(key, "Password") });
                 Assert.Contains(connection, AddInHost.Get<ListBox>(Component.optionPane, "listBox_Connections").Items.Cast<Connection>());
-                Assert.Contains("Shop", Group().Controls[4].Controls.Cast<Control>().Select(c => c.Caption));
+                Assert.Contains("Shop", AddInHost.RibbonGroup[4].Controls.Cast<Control>().Select(c => c.Caption));
 
-                ComboBox connections = AddInHost.Get<ComboBox>(Component.taskPane, "comboBox_Connection");
-                ComboBox tables = AddInHost.Get<ComboBox>(Component.taskPane, "comboBox_Table");
-                connections.SelectedItem = connection;
-                AddInHost.Call(Component.taskPane, "comboBox_Connection_SelectionChangeCommitted", connections, EventArgs.Empty);
-                AddInHost.WaitFor(() => tables.Enabled);
-                Assert.Contains("customers", tables.Items.Cast<string>());
+                TaskPaneTests.SelectConnection("Shop");
+                Assert.Contains("customers", TaskPaneTests.Control<ComboBox>("comboBox_Table").Items.Cast<string>());
             }
         }
 
@@ -106,15 +102,9 @@ namespace DatabaseLinker.Tests
             }
         }
 
-        /// <summary>The add-in's group in the host's ribbon: browse, browse, manage, add, configure.</summary>
-        private static Control Group()
-        {
-            return Component.application.Ribbon.Tabs.Cast<ribbonTab>().First().Groups[Ribbon.InsertTabToolsGroupUri].Controls.Cast<Control>().Last();
-        }
-
         private static void AddConnection()
         {
-            Assert.True(Group().Controls[3].Command.Execute());
+            Assert.True(AddInHost.RibbonGroup[3].Command.Execute());
         }
 
         /// <summary>Fills DialogConnections as the user does, noting OK's state on the way, and clicks OK.</summary>

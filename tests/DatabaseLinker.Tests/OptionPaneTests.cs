@@ -30,7 +30,7 @@ namespace DatabaseLinker.Tests
 
                 Settings settings = Settings.LoadSettings(Path.Combine(userFolder, "Database Linker", "Settings.xml"));
                 Assert.Equal(new object[] { 5, 3, true }, new object[] { settings.CountShownRecords, settings.CountShownRelationObjects, settings.ShowTaskPaneTab });
-                Assert.Equal(string.Format(Properties.Resources.StringsRecordCount, 1, 5, 25), Pane<Label>("label_ShownRecords").Text);
+                Assert.Equal(string.Format(Properties.Resources.StringsRecordCount, 1, 5, 25), TaskPaneTests.Control<Label>("label_ShownRecords").Text);
                 Assert.Equal(5, AddInHost.Get<System.Data.DataTable>(Component.taskPane, "_results").Rows.Count);
                 Assert.True(host.Application.TaskPanes[1].TabVisible);
             }
@@ -69,21 +69,15 @@ namespace DatabaseLinker.Tests
                 Assert.Null(Elnerex.Utility.LoadFromReg(key, DatabaseLinker.RegistryUsername));
                 Assert.DoesNotContain(Component.connections, c => c.name == "Test");
                 Assert.Equal(Component.connections, list.Items.Cast<Connection>());
-                Assert.Equal(Component.connections, Pane<ComboBox>("comboBox_Connection").Items.Cast<Connection>());
-                Assert.Equal(Component.connections.Select(c => c.name), Group().Controls[4].Controls.Cast<Control>().Select(c => c.Caption).OrderBy(c => c));
+                Assert.Equal(Component.connections, TaskPaneTests.Control<ComboBox>("comboBox_Connection").Items.Cast<Connection>());
+                Assert.Equal(Component.connections.Select(c => c.name), AddInHost.RibbonGroup[4].Controls.Cast<Control>().Select(c => c.Caption).OrderBy(c => c));
             }
-        }
-
-        /// <summary>The add-in's group in the host's ribbon: browse, browse, manage, add, configure.</summary>
-        private static Control Group()
-        {
-            return Component.application.Ribbon.Tabs.Cast<ribbonTab>().First().Groups[Ribbon.InsertTabToolsGroupUri].Controls.Cast<Control>().Last();
         }
 
         /// <summary>Clicks the ribbon's manage button; returns the host's option pane.</summary>
         private static HostOptionPane Manage()
         {
-            Assert.True(Group().Controls[2].Command.Execute());
+            Assert.True(AddInHost.RibbonGroup[2].Command.Execute());
             return Component.application.OptionPanes.Cast<HostOptionPane>().Single();
         }
 
@@ -92,22 +86,11 @@ namespace DatabaseLinker.Tests
             return AddInHost.Get<T>(Component.optionPane, name);
         }
 
-        private static T Pane<T>(string name)
-        {
-            return AddInHost.Get<T>(Component.taskPane, name);
-        }
-
         /// <summary>Picks the test connection and its customers table in the task pane; returns the record count label.</summary>
         private static string BrowseCustomers()
         {
-            ComboBox connections = Pane<ComboBox>("comboBox_Connection");
-            ComboBox tables = Pane<ComboBox>("comboBox_Table");
-            connections.SelectedItem = Component.connections.First(c => c.name == "Test");
-            AddInHost.Call(Component.taskPane, "comboBox_Connection_SelectionChangeCommitted", connections, EventArgs.Empty);
-            AddInHost.WaitFor(() => tables.Enabled);
-            tables.SelectedItem = "customers";
-            AddInHost.Call(Component.taskPane, "comboBox_Table_SelectionChangeCommitted", tables, EventArgs.Empty);
-            return Pane<Label>("label_ShownRecords").Text;
+            TaskPaneTests.BrowseCustomers();
+            return TaskPaneTests.Control<Label>("label_ShownRecords").Text;
         }
     }
 }

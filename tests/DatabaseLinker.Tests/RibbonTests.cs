@@ -11,8 +11,7 @@ namespace DatabaseLinker.Tests
         {
             using (AddInHost host = new AddInHost(false, null, "Test", "Second"))
             {
-                RibbonGroup tools = host.Application.Ribbon.Tabs.Cast<ribbonTab>().Single().Groups[Ribbon.InsertTabToolsGroupUri];
-                Controls databases = tools.Controls.Cast<Control>().Single().Controls;
+                Controls databases = AddInHost.RibbonGroup;
                 Assert.Equal(5, databases.Count);
                 Assert.Equal(new[] { Properties.Resources.StringsDefaultSampleDatabaseName, "Second", "Test" }, databases[4].Controls.Cast<Control>().Select(c => c.Command.Caption).OrderBy(c => c));
 

@@ -52,7 +52,7 @@ namespace DatabaseLinker.Tests
                 grid.Rows[row].Selected = true;
             }
             ToolStripMenuItem item = Control<ToolStripMenuItem>(menuItem);
-            AddInHost.Call(Component.taskPane, (string)item.Tag == "all" || rows.Length > 0 ? Handler(menuItem) : Handler(menuItem), item, EventArgs.Empty);
+            AddInHost.Call(Component.taskPane, Handler(menuItem), item, EventArgs.Empty);
         }
 
         private static string Handler(string menuItem)
