@@ -32,7 +32,8 @@ namespace DatabaseLinker
 
 	/// <summary>
 	/// Reads and writes the data of a connection through the ADO.NET provider of its schema type.
-	/// A DbException is shown to the user and the caller gets its failure value.
+	/// A DbException, or a failure to get the provider or to open the connection, is shown to the
+	/// user and the caller gets its failure value.
 	/// </summary>
 	internal static class DataLayer
 	{
@@ -174,14 +175,15 @@ namespace DatabaseLinker
 		#region Private methods
 
 		/// <summary>
-		/// Opens a connection and runs execute on it; a DbException is shown and gives null.
+		/// Opens a connection and runs execute on it; a DbException, or any failure to get the
+		/// provider or to open the connection, is shown and gives null.
 		/// </summary>
 		private static DataTable Open(DataObject dataObject, Func<DbConnection, DataTable> execute)
 		{
 			string message = Properties.Resources.ErrorDatabaseConnection;
-			using (DbConnection connection = DbProviderFactories.GetFactory(dataObject.ProviderName).CreateConnection())
+			try
 			{
-				try
+				using (DbConnection connection = DbProviderFactories.GetFactory(dataObject.ProviderName).CreateConnection())
 				{
 					// A [Database] left in the template (no database chosen yet) connects without one.
 					connection.ConnectionString = dataObject.ConnectionString
@@ -192,11 +194,16 @@ namespace DatabaseLinker
 					message = Properties.Resources.ErrorDatabaseQuery;
 					return execute(connection);
 				}
-				catch (DbException dbe)
-				{
-					Elnerex.Utility.HandleError(message, dbe);
-					return null;
-				}
+			}
+			catch (DbException dbe)
+			{
+				Elnerex.Utility.HandleError(message, dbe);
+				return null;
+			}
+			catch (Exception ex) when (message == Properties.Resources.ErrorDatabaseConnection)
+			{
+				Elnerex.Utility.HandleError(ex);
+				return null;
 			}
 		}
 

@@ -260,9 +260,19 @@ namespace DatabaseLinker
             button_MapResults.Enabled = _maxResults > 0;
             textBox_Query.Enabled = _searchTerm != String.Empty || _maxResults > 0;
             textBox_Filter.Enabled = _maxResults > 0;
+            dataGridView_Results.Columns.Clear();
             dataGridView_Results.DataSource = _maxResults > 0 ? _results : null;
             if (_maxResults > 0)
             {
+                // Mono's grid makes no column for a byte[] column, where .NET makes an image column:
+                // it is added at its place, so grid column i stays data column i.
+                foreach (DataColumn column in _results.Columns)
+                {
+                    if (!dataGridView_Results.Columns.Contains(column.ColumnName))
+                    {
+                        dataGridView_Results.Columns.Insert(column.Ordinal, new DataGridViewImageColumn { Name = column.ColumnName, DataPropertyName = column.ColumnName });
+                    }
+                }
                 // Key columns are set before the columns are shown, because ShowResults hides key
                 // columns when deciding visibility.
                 _results.SetPrimaryKeys(_connection, _schemaType);
@@ -586,6 +596,7 @@ namespace DatabaseLinker
             _searchTerm = textBox_Query.ForeColor == __inactiveText ? String.Empty : textBox_Query.Text;
             textBox_Filter.Text = String.Empty;
             textBox_Leave(textBox_Filter, null);
+            _shownPages = 1;
             RefreshGrid();
             RefreshLabel();
             RefreshColumns();

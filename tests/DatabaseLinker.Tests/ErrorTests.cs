@@ -35,5 +35,21 @@ namespace DatabaseLinker.Tests
                 Assert.Contains("\r\n\r\nStackTrace:\r\n  at ", details);
             }
         }
+
+        [Fact]
+        public void AConnectionWhoseProviderFailsShowsTheErrorAndLeavesNoTables()
+        {
+            using (AddInHost host = new AddInHost())
+            {
+                ComboBox connections = AddInHost.Get<ComboBox>(Component.taskPane, "comboBox_Connection");
+                connections.SelectedItem = Component.connections.Single();
+                int shown = host.Messages.Count;
+                AddInHost.Call(Component.taskPane, "comboBox_Connection_SelectionChangeCommitted", connections, EventArgs.Empty);
+                AddInHost.WaitFor(() => host.Messages.Count > shown && connections.Enabled);
+                Assert.Contains("DataLayer.Open", host.Messages.Last());
+
+                Assert.Empty(AddInHost.Get<ComboBox>(Component.taskPane, "comboBox_Table").Items);
+            }
+        }
     }
 }

@@ -116,6 +116,8 @@ namespace DatabaseLinker.Tests
             using (AddInHost host = new AddInHost(false, null, "Test"))
             {
                 BrowseCustomers();
+                // A search from a later page starts again at page 1.
+                Click("button_Next_Click");
                 Type("textBox_Query", "Customer 1");
                 Click("button_RunQuery_Click");
                 Assert.Equal("1 to 10 of 10", Label());
@@ -147,6 +149,26 @@ namespace DatabaseLinker.Tests
                 Click("button_Columns_Click");
                 Assert.False(items["age"].Enabled);
                 menu.Close();
+            }
+        }
+
+        [Fact]
+        public void ABlobColumnStaysHiddenWhileItsTablePagesAndGoesOnTheMap()
+        {
+            TestDatabase.Create();
+            TestDatabase.Execute("CREATE TABLE dblinker_tests.photos (id INT PRIMARY KEY, picture BLOB, caption VARCHAR(40));" +
+                "INSERT INTO dblinker_tests.photos SELECT id, UNHEX('FF'), name FROM dblinker_tests.customers");
+            using (AddInHost host = new AddInHost(false, null, "Test"))
+            {
+                SelectConnection("Test");
+                SelectTable("photos");
+                Assert.Equal(new[] { "caption" }, VisibleColumns());
+                Assert.Equal(new[] { "caption" }, Control<ContextMenuStrip>("contextMenuStrip2").Items.Cast<ToolStripItem>().Select(i => i.Name));
+                Click("button_Next_Click");
+                Assert.Equal("11 to 20 of 25", Label());
+
+                AddToMap("allCentralTopicToolStripMenuItem");
+                Assert.Equal("Customer 11", host.Map.CentralTopic.AllSubTopics[1].Text);
             }
         }
 
