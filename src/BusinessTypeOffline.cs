@@ -26,14 +26,25 @@ namespace DatabaseLinker
 
         #region PUBLIC MEMBER METHODS
         /// <summary>
-        /// Registers the one offline type; a newly registered type takes its properties from the
-        /// topic's current ones.
+        /// Registers the offline type of the topic's connection and property layout, as the
+        /// identifier types are keyed; a topic already offline names its own. A newly registered
+        /// type takes its properties from the topic's current ones.
         /// </summary>
         /// <param name="topic">the topic that goes offline</param>
         public void CreateBusinessType(Topic topic)
         {
-            RegisterBusinessType(DatabaseLinker.UriBusinessTypeOffline, Utility.GetAttributeValue(topic, DatabaseLinker.AttributeConnectionUri),
-                _application.GetPath(MmDirectory.mmDirectoryApplication) + DatabaseLinker.ImagePathBusinessTypeOffline);
+            string connectionUri = Utility.GetAttributeValue(topic, DatabaseLinker.AttributeConnectionUri);
+            string uri = topic.BusinessTopic.BusinessTypeUri;
+            if (!uri.Contains(DatabaseLinker.UriBusinessTypeOffline))
+            {
+                string properties = string.Empty;
+                foreach (CustomProperty cp in topic.DataContainer.CustomProperties.CustomPropertyCollection)
+                {
+                    properties += cp.Uri + (cp.Basic ? "/Basic/" : "/") + cp.CustomPropertyFormat.FormatType + "/";
+                }
+                uri = DatabaseLinker.UriBusinessTypeOffline + "." + connectionUri.Replace(DatabaseLinker.UriConnection + ".", string.Empty) + "." + Utility.CreateHash(properties);
+            }
+            RegisterBusinessType(uri, connectionUri, _application.GetPath(MmDirectory.mmDirectoryApplication) + DatabaseLinker.ImagePathBusinessTypeOffline);
 
             if (_isCreated)
             {

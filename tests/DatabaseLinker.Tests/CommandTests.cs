@@ -48,8 +48,17 @@ namespace DatabaseLinker.Tests
             {
                 Topic offline = Select(host, LinkedTopicTests.Record(host.Map.CentralTopic, "Customer 01"));
                 Commands.GetCommand(DatabaseLinker.UriCommandDisconnect).Execute();
-                Assert.Equal(DatabaseLinker.UriBusinessTypeOffline, offline.BusinessTopic.BusinessTypeUri);
+                Assert.StartsWith(DatabaseLinker.UriBusinessTypeOffline, offline.BusinessTopic.BusinessTypeUri);
                 Assert.Equal("Bergen", offline.DataContainer.CustomProperties.GetCustomPropertyValue("city"));
+
+                // An offline topic of another table keeps its own properties and title.
+                TaskPaneTests.SelectTable("orders");
+                TaskPaneTests.AddToMap("allCentralTopicToolStripMenuItem");
+                Topic order = Select(host, LinkedTopicTests.Record(host.Map.CentralTopic, "1: Item 2"));
+                Commands.GetCommand(DatabaseLinker.UriCommandDisconnect).Execute();
+                Assert.NotEqual(offline.BusinessTopic.BusinessTypeUri, order.BusinessTopic.BusinessTypeUri);
+                Assert.Equal("1: Item 2", order.Text);
+                Assert.Equal("Item 2", order.DataContainer.CustomProperties.GetCustomPropertyValue("item"));
 
                 Topic converted = Select(host, LinkedTopicTests.Record(host.Map.CentralTopic, "Customer 02"));
                 Commands.GetCommand(DatabaseLinker.UriCommandConvert).Execute();

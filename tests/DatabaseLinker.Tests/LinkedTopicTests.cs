@@ -41,8 +41,8 @@ namespace DatabaseLinker.Tests
 
                 TestDatabase.Execute("DELETE FROM dblinker_tests.customers WHERE id = 1");
                 topic.BusinessTopic.Refresh();
-                Assert.Equal(DatabaseLinker.UriBusinessTypeOffline, topic.BusinessTopic.BusinessTypeUri);
-                Assert.Equal(DatabaseLinker.UriBusinessTypeOffline, Elnerex.Utility.GetAttributeValue(topic, DatabaseLinker.AttributeBusinessTypeUri));
+                Assert.StartsWith(DatabaseLinker.UriBusinessTypeOffline, topic.BusinessTopic.BusinessTypeUri);
+                Assert.StartsWith(DatabaseLinker.UriBusinessTypeOffline, Elnerex.Utility.GetAttributeValue(topic, DatabaseLinker.AttributeBusinessTypeUri));
                 Assert.Empty(topic.ControlStripTypes);
             }
         }
