@@ -265,7 +265,8 @@ namespace DatabaseLinker
             if (_maxResults > 0)
             {
                 // Mono's grid makes no column for a byte[] column, where .NET makes an image column:
-                // it is added at its place, so grid column i stays data column i.
+                // it is added at its place, so grid column i stays data column i. Mono keeps an added
+                // column through the next binding, hence the columns are cleared above.
                 foreach (DataColumn column in _results.Columns)
                 {
                     if (!dataGridView_Results.Columns.Contains(column.ColumnName))
