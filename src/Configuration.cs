@@ -46,16 +46,15 @@ namespace DatabaseLinker
         #region public static methods ------------------------------------------------------------
         /// <summary>
         /// Any failure, such as a bad path or a serialization error, is shown as a warning and not
-        /// rethrown; the writer is not closed when Serialize throws.
+        /// rethrown.
         /// </summary>
         public static void SaveConfiguration(Configuration configuration, String fileName)
         {
             try
             {
                 XmlSerializer s = new XmlSerializer(typeof(Configuration));
-                TextWriter w = new StreamWriter(fileName);
-                s.Serialize(w, configuration);
-                w.Close();
+                using (TextWriter w = new StreamWriter(fileName))
+                    s.Serialize(w, configuration);
             }
             catch
             {
@@ -73,9 +72,8 @@ namespace DatabaseLinker
             try
             {
                 XmlSerializer s = new XmlSerializer(typeof(Configuration));
-                TextReader r = new StreamReader(fileName);
-                configuration = (Configuration)s.Deserialize(r);
-                r.Close();
+                using (TextReader r = new StreamReader(fileName))
+                    configuration = (Configuration)s.Deserialize(r);
             }
             catch
             {

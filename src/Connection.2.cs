@@ -157,8 +157,7 @@ namespace DatabaseLinker
         }
 
         /// <summary>
-        /// Returns null without a warning on any failure; the reader stays open if deserialization
-        /// throws.
+        /// Returns null without a warning on any failure.
         /// </summary>
         public static SchemaType LoadSchemaTypeFile(String fileName)
         {
@@ -167,12 +166,10 @@ namespace DatabaseLinker
             try
             {
                 XmlSerializer s = new XmlSerializer(typeof(SchemaType));
-                TextReader r = new StreamReader(fileName);
-                schemaType = (SchemaType)s.Deserialize(r);
+                using (TextReader r = new StreamReader(fileName))
+                    schemaType = (SchemaType)s.Deserialize(r);
 
                 schemaType.UpdateInformation();
-                
-                r.Close();
             }
             catch
             {

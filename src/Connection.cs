@@ -244,16 +244,14 @@ namespace DatabaseLinker
             try
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(Connection));
-                TextReader reader = new StreamReader(fileName);
                 XmlReaderSettings settings = new XmlReaderSettings();
                 // DTDs are refused and no resolver is set, so the file cannot pull in external
                 // entities.
                 settings.DtdProcessing = DtdProcessing.Prohibit;
                 settings.XmlResolver = null;
-                XmlReader xmlReader = XmlReader.Create(reader, settings);
-                connection = (Connection)serializer.Deserialize(xmlReader);
-                xmlReader.Close();
-                reader.Close();
+                using (TextReader reader = new StreamReader(fileName))
+                using (XmlReader xmlReader = XmlReader.Create(reader, settings))
+                    connection = (Connection)serializer.Deserialize(xmlReader);
             }
             catch
             {

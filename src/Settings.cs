@@ -63,11 +63,10 @@ namespace DatabaseLinker
             try
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(Settings));
-                TextReader reader = new StreamReader(fileName);
                 // Only this assignment replaces the defaults; if it throws, the defaults are
                 // returned.
-                settings = (Settings)serializer.Deserialize(reader);
-                reader.Close();
+                using (TextReader reader = new StreamReader(fileName))
+                    settings = (Settings)serializer.Deserialize(reader);
             }
             catch
             { }
