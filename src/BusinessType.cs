@@ -180,8 +180,7 @@ internal abstract partial class BusinessType : IDisposable
     {
         Connection connection = Connection.GetConnection(topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeConnectionUri));
         DataTable results = Utility.GetTable(topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeData));
-        // Always passes true for excludeConfig, so the caller's value is not used here.
-        return CreateBusinessTypeUri(connection, results, columns, true);
+        return CreateBusinessTypeUri(connection, results, columns, excludeConfig);
     }
 
     /// <summary>

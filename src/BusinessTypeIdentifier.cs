@@ -247,6 +247,7 @@ namespace DatabaseLinker
                     {
                         DateTime dateTime = Convert.ToDateTime(pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(dataColumn.ColumnName));
                         currentTable.Rows[0][dataColumn.ColumnName] = new TimeSpan(dateTime.Hour, dateTime.Minute, dateTime.Second);
+                        objects[count - 1] = currentTable.Rows[0][dataColumn.ColumnName];
                     }
                     else 
                     {

@@ -121,9 +121,8 @@ namespace DatabaseLinker
                     }
                     if (i == __columns) break;
                 }
-                // Drops the trailing space; this throws if no column qualified and the title is
-                // empty.
-                title = title.Remove(title.Length - 1);
+                // Drops the trailing space; with no column qualified the title stays empty.
+                if (title.Length > 0) title = title.Remove(title.Length - 1);
             }
             return (title);
         }
@@ -418,8 +417,7 @@ namespace DatabaseLinker
                 }
                 if (c == __columns) break;
             }
-            // A new array is empty, so columns found are dropped when fewer than __columns exist.
-            if (c < __columns) columns = new DataColumn[c];
+            if (c < __columns) Array.Resize(ref columns, c);
             return (columns);
         }
 

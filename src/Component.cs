@@ -64,9 +64,6 @@ namespace DatabaseLinker
             loadSettings = new Thread(new ThreadStart(AddOptionFile));
             loadSettings.CurrentUICulture = CultureInfo.CurrentUICulture;            
 
-            loadConfiguration.Start();
-            loadSettings.Start();
-
             // First-run setup only runs while the run-once registry key is unset.
             // AddRegistryValues sets it, so on later starts this block is skipped.
             if (!Utility.GetKey(DatabaseLinker.RegistryRunOnce))
@@ -79,6 +76,11 @@ namespace DatabaseLinker
                 // folders and the default connection were set up.
                 AddRegistryValues();
             }
+
+            // Started after the first-run setup, so the loaders find its folders and add the
+            // saved connections beside the default one before sorting.
+            loadConfiguration.Start();
+            loadSettings.Start();
 
             AddEvents();
             AddCommands();

@@ -54,6 +54,8 @@ namespace DatabaseLinker
         /// </summary>
         Topic GetTopic(string topicText, Topic topic, string attribute)
         {
+            // A parent that was not found has no subtopics to look in.
+            if (topic == null) return null;
             foreach (Topic subTopic in topic.AllSubTopics)
             {
                 if (subTopic.Text == topicText && subTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeUri) == attribute)
@@ -112,7 +114,7 @@ namespace DatabaseLinker
             _connection.Tables.Clear();
             _connection.TopicTitles.Clear();
 
-            foreach (Relationship relationship in _application.ActiveDocument.Range(Elnerex.MindManager.Interop.MmRange.mmRangeAllRelationships, true))
+            foreach (Relationship relationship in _document.Range(Elnerex.MindManager.Interop.MmRange.mmRangeAllRelationships, true))
             {
                 // Any relationship carrying the uri attribute is read as a column-to-column link,
                 // and both ends are cast to Topic with a parent table topic assumed.
@@ -137,7 +139,7 @@ namespace DatabaseLinker
                 }
             }
 
-            foreach (Topic topic in _application.ActiveDocument.Range(Elnerex.MindManager.Interop.MmRange.mmRangeAllTopics, true))
+            foreach (Topic topic in _document.Range(Elnerex.MindManager.Interop.MmRange.mmRangeAllTopics, true))
             {
                 if (topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeUri) == DatabaseLinker.UriConfigurationTable && topic.GetAttributes(DatabaseLinker.Uri).HasAttribute(DatabaseLinker.AttributeTableHidden))
                 {
@@ -284,10 +286,10 @@ namespace DatabaseLinker
             foreach (Relation relation in _connection.Relations)
             {
                 // The lookups return null if a stored table or column no longer exists in the
-                // schema. Both are used without a check, so every stored relation must still match
-                // topics on the map.
+                // schema; such a relation is not shown, so the next save drops it.
                 Topic primaryTopic = GetTopic(relation.primaryKey, GetTopic(relation.primaryTable, _document.CentralTopic, DatabaseLinker.UriConfigurationTable), DatabaseLinker.UriConfigurationColumn);
                 Topic secondaryTopic = GetTopic(relation.foreignKey, GetTopic(relation.foreignTable, _document.CentralTopic, DatabaseLinker.UriConfigurationTable), DatabaseLinker.UriConfigurationColumn);
+                if (primaryTopic == null || secondaryTopic == null) continue;
                 Relationship relationship = GetRelationship(primaryTopic, secondaryTopic);
                 relationship = relationship == null ? primaryTopic.AllRelationships.AddToTopic(secondaryTopic, relation.relationName) : relationship;
                 // A callout is added only when none exists, so a name the user has typed into an
@@ -300,11 +302,12 @@ namespace DatabaseLinker
             }
 
 
-            // Each stored hidden table must still be a table topic, because the lookup result is
-            // used without a null check.
+            // A stored hidden table or marked column that no longer exists in the schema is
+            // skipped, so the next save drops it.
             foreach (string tableName in _connection.Tables)
             {
                 Topic topic = GetTopic(tableName, _document.CentralTopic, DatabaseLinker.UriConfigurationTable);
+                if (topic == null) continue;
                 topic.AddControlStripType(DatabaseLinker.UriControlStripConfigurationTable);
                 topic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(DatabaseLinker.AttributeTableHidden, true.ToString());
             }
@@ -314,6 +317,7 @@ namespace DatabaseLinker
             foreach (Column column in _connection.Columns)
             {
                 Topic topic = GetTopic(column.columnName, GetTopic(column.tableName, _document.CentralTopic, DatabaseLinker.UriConfigurationTable), DatabaseLinker.UriConfigurationColumn);
+                if (topic == null) continue;
                 if (column.header)
                 {
                     topic.AddControlStripType(DatabaseLinker.UriControlStripConfigurationTopic);

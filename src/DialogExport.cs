@@ -169,8 +169,9 @@ namespace DatabaseLinker
                         if (topic.ContainsAttributesNamespace(DatabaseLinker.Uri))
                         {
                             // Adds the connection once per topic that refers to it, so a map can
-                            // add the same connection several times.
+                            // add the same connection several times; a deleted one is skipped.
                             Connection connection = Connection.GetConnection(topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeConnectionUri));
+                            if (connection == null) continue;
                             _configuration.AddConnection(connection);
                             _configuration.AddSchemaType(SchemaType.GetSchemaType(connection.type));
                         }

@@ -132,19 +132,16 @@ namespace DatabaseLinker
             {
                 if (configurationMap.Document.Guid == document.Guid)
                 {
-                    // The connection is read from the active document's attributes, not from the
-                    // document being saved.
-                    Connection connection = Connection.GetConnection(_application.ActiveDocument.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeConnectionUri));
+                    Connection connection = Connection.GetConnection(document.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeConnectionUri));
                     if (connection != null)
                     {
                         // The expected path is the user folder, the connection folder, then the
                         // connection URI with its leading connection prefix and dot removed, plus
                         // the configuration map extension. A save only counts when the document's
-                        // full name equals this path exactly, so the string comparison is
-                        // case-sensitive.
+                        // full name is this path; letter case is ignored, as in Windows paths.
                         string baseDataFile = Utility.UserDir + DatabaseLinker.FolderConnection + @"\" + connection.uri.Replace(DatabaseLinker.UriConnection + ".", string.Empty) + DatabaseLinker.ExtensionConfigurationMap;
                         string fileName = document.FullName;
-                        if (baseDataFile == fileName)
+                        if (string.Equals(baseDataFile, fileName, StringComparison.OrdinalIgnoreCase))
                         {
                             configurationMap.SaveConfigurationMap();
                         }

@@ -763,9 +763,10 @@ namespace DatabaseLinker
                 selection.Add(topic);
             }
             // The COM references to the target topic and document are released when this work
-            // ends.
+            // ends; _topic is cleared so Dispose does not release it a second time.
             _topic.CenterInView();
             _topic.Release();
+            _topic = null;
             pDocument.Release();
         }
 
@@ -901,6 +902,8 @@ namespace DatabaseLinker
         private void panel1_MouseMove(object sender, MouseEventArgs e)
         {
             _toolTipTimer.Interval = toolTip1.InitialDelay;
+            // Removed first, so the handler is subscribed once however often the mouse moves.
+            _toolTipTimer.Tick -= new EventHandler(_toolTipTimer_Tick);
             _toolTipTimer.Tick += new EventHandler(_toolTipTimer_Tick);
 
             List<Control> controls = new List<Control>();

@@ -16,6 +16,10 @@ namespace DatabaseLinker.Tests
             TestDatabase.Create();
             using (AddInHost host = new AddInHost(false, null, "Test"))
             {
+                // Marks stored for a table the database no longer has are left off the map.
+                AddInHost.TestConnection.Relations.Add(new Relation { primaryTable = "gone", primaryKey = "id", foreignTable = "orders", foreignKey = "customer_id" });
+                AddInHost.TestConnection.Tables.Add("gone");
+                AddInHost.TestConnection.Columns.Add(new Column { tableName = "gone", columnName = "title", header = true });
                 Document map = Configure("Test");
                 Assert.Equal(new[] { "customers", "notes", "orders", "remarks" }, Texts(map.CentralTopic).OrderBy(t => t));
                 Assert.Equal(new[] { "id", "name", "city", "age" }, Texts(Find("customers")));
@@ -24,7 +28,9 @@ namespace DatabaseLinker.Tests
                 Click("button_Text", Find("customers", "city"));
                 Click("button_Relation", Find("customers", "id"), Find("orders", "customer_id"));
                 string marks = Marks(map);
-                map.Save();
+                // Saved at its place, named in other letter case, while another map is active.
+                host.Application.AllDocuments.Cast<Document>().First().Activate();
+                map.SaveAs(Path.ChangeExtension(map.FullName, DatabaseLinker.ExtensionConfigurationMap.ToUpperInvariant()), false);
 
                 Connection saved = Connection.LoadConnectionFile(Path.Combine(host.UserFolder, "Database Linker", "Connections", Elnerex.Utility.CreateHash("Test") + ".dlconnection"));
                 Assert.Equal(new[] { "notes" }, saved.Tables);

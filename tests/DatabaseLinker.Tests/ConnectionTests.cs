@@ -45,11 +45,22 @@ namespace DatabaseLinker.Tests
         public void ExportedConnectionsAreImportedOnAFreshUserFolder()
         {
             string file;
-            using (AddInHost host = new AddInHost(false, null, "Alpha", "Beta"))
+            TestDatabase.Create();
+            using (AddInHost host = new AddInHost(false, null, "Alpha", "Beta", "Gamma"))
             {
+                // The map is exported too; its records of Gamma, deleted since, add nothing.
+                foreach (string name in new[] { "Alpha", "Gamma" })
+                {
+                    TaskPaneTests.SelectConnection(name);
+                    TaskPaneTests.SelectTable("customers");
+                    TaskPaneTests.AddToMap("allCentralTopicToolStripMenuItem");
+                }
+                AddInHost.Get<ListBox>(Component.optionPane, "listBox_Connections").SelectedItem = Component.connections.First(c => c.name == "Gamma");
+                AddInHost.Call(Component.optionPane, "button_Delete_Click", null, EventArgs.Empty);
                 file = Path.Combine(host.UserFolder, "export.dlconfig");
                 host.OnDialog = form =>
                 {
+                    AddInHost.Get<ListBox>(form, "listBox_Maps").SetSelected(0, true);
                     ListBox list = AddInHost.Get<ListBox>(form, "listBox_Connections");
                     for (int i = 0; i < list.Items.Count; i++)
                     {

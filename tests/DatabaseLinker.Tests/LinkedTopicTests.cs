@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Elnerex.MindManager.Interop;
@@ -51,6 +52,7 @@ namespace DatabaseLinker.Tests
         public void AnEditIsWrittenBackOnlyForAKeyedLinkedRecordWithEditingAllowed()
         {
             TestDatabase.Create();
+            TestDatabase.Execute("CREATE TABLE dblinker_tests.visits (id INT PRIMARY KEY, at TIME); INSERT INTO dblinker_tests.visits VALUES (1, '09:15:00')");
             using (AddInHost host = new AddInHost(false, null, "Test"))
             {
                 TaskPaneTests.BrowseCustomers();
@@ -63,6 +65,12 @@ namespace DatabaseLinker.Tests
                 Assert.True(Edit(customer, "city", "Lima"));
                 Assert.Equal("Lima", TestDatabase.Scalar("SELECT city FROM dblinker_tests.customers WHERE id = 2"));
                 Assert.False(Edit(note, "body", "z"));
+
+                // A time column takes the time of day of the date the editor gives.
+                TaskPaneTests.SelectTable("visits");
+                TaskPaneTests.AddToMap("allCentralTopicToolStripMenuItem");
+                Assert.True(Edit(Record(host.Map.CentralTopic, "09:15:00"), "at", new DateTime(2000, 1, 1, 14, 30, 5)));
+                Assert.Equal(new TimeSpan(14, 30, 5), TestDatabase.Scalar("SELECT at FROM dblinker_tests.visits"));
 
                 Elnerex.Utility.SetKey(DatabaseLinker.RegistryAllowEditMbo, 0, true);
                 Assert.False(Edit(customer, "city", "Oslo"));

@@ -38,6 +38,12 @@ namespace DatabaseLinker.Tests
                 Assert.DoesNotContain(Properties.Resources.ErrorFindOriginalDatabase, host.Messages);
                 Assert.Single(Component.connections);
             }
+
+            // A first run that finds saved connections lists them with the default one in order.
+            using (AddInHost host = new AddInHost(false, null, "Test"))
+            {
+                Assert.Equal(new[] { Properties.Resources.StringsDefaultSampleDatabaseName, "Test" }, Component.connections.Select(c => c.name));
+            }
         }
     }
 }

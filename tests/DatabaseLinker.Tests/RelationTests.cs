@@ -32,12 +32,21 @@ namespace DatabaseLinker.Tests
         public void ARelationTopicListsTheRelatedRowsAndMarksNewReadOutOfDateAndOrphan()
         {
             TestDatabase.Create();
+            TestDatabase.Execute("CREATE TABLE dblinker_tests.tags (id INT PRIMARY KEY, customer_id INT); INSERT INTO dblinker_tests.tags VALUES (1, 1);" +
+                "CREATE TABLE dblinker_tests.links (customer_id INT, other INT, PRIMARY KEY (customer_id, other)); INSERT INTO dblinker_tests.links VALUES (1, 5)");
             using (AddInHost host = new AddInHost(false, null, "Test"))
             {
                 Relation relation = Relate("orders");
+                Relation tags = Relate("tags");
+                Relation links = Relate("links");
                 TaskPaneTests.BrowseCustomers();
                 TaskPaneTests.AddToMap("allCentralTopicToolStripMenuItem");
                 Topic customer = LinkedTopicTests.Record(host.Map.CentralTopic, "Customer 01");
+
+                // Rows of fewer non-key columns than a title takes: the one there is basic, or none.
+                Topic tag = FollowRelation(host, customer, tags).AllSubTopics[1];
+                Assert.Equal(new[] { "customer_id" }, tag.DataContainer.CustomProperties.CustomPropertyCollection.Cast<CustomProperty>().Where(p => p.Basic).Select(p => p.Uri));
+                Assert.Equal(string.Empty, FollowRelation(host, customer, links).AllSubTopics[1].Text);
 
                 Topic relationTopic = FollowRelation(host, customer, relation);
                 Assert.Equal(new[] { "1 Item 1", "1 Item 2", "1 Item 3" }, relationTopic.AllSubTopics.Cast<Topic>().Select(t => t.Text));

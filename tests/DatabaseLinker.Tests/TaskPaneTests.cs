@@ -103,6 +103,15 @@ namespace DatabaseLinker.Tests
                 Click("button_Next_Click");
                 Assert.Equal("21 to 25 of 25", Label());
                 Assert.False(Control<Button>("button_Next").Enabled);
+
+                // Hovering the disabled button counts each tick of its tooltip once, however often the mouse moves.
+                Point point = Control<Button>("button_Next").Location + new Size(2, 2);
+                for (int i = 0; i < 3; i++)
+                {
+                    AddInHost.Call(Component.taskPane, "panel1_MouseMove", null, new MouseEventArgs(MouseButtons.None, 0, point.X, point.Y, 0));
+                }
+                AddInHost.Call(Control<System.Windows.Forms.Timer>("_toolTipTimer"), "OnTick", EventArgs.Empty);
+                Assert.Equal(1, Control<int>("_tickCount"));
                 Click("button_Previews_Click");
                 Assert.Equal("11 to 20 of 25", Label());
                 Assert.True(Control<Button>("button_Previous").Enabled);
