@@ -72,9 +72,9 @@ namespace DatabaseLinker
         /// </summary>
         public bool ContainsHeaderColumns(string tableName)
         {
-            foreach (TopicTitle column in TopicTitles)
+            foreach (TopicTitle topicTitle in TopicTitles)
             {
-                if (column.tableName == tableName)
+                if (topicTitle.tableName == tableName)
                     return true;
             }
             return false;
@@ -146,10 +146,10 @@ namespace DatabaseLinker
         /// </summary>
         public string GetTopicTitle(string tableName)
         {
-            foreach (TopicTitle column in TopicTitles)
+            foreach (TopicTitle topicTitle in TopicTitles)
             {
-                if (column.tableName == tableName)
-                    return column.value;
+                if (topicTitle.tableName == tableName)
+                    return topicTitle.value;
             }
             return null;
         }
@@ -262,25 +262,24 @@ namespace DatabaseLinker
         }
 
         /// <summary>
-        /// Matches on uri even though the parameter is called connectionName. The comparison is
-        /// exact.
+        /// Matches on uri. The comparison is exact.
         /// </summary>
-        public static Connection GetConnection(string connectionName)
+        public static Connection GetConnection(string connectionUri)
         {
             foreach (Connection connection in Component.connections)
             {
-                if (connection.uri == connectionName)
+                if (connection.uri == connectionUri)
                     return connection;
             }
 
             return null;
         }
 
-        public static bool HasConnection(List<Connection> connections, string connectionName)
+        public static bool HasConnection(List<Connection> connections, string connectionUri)
         {
             foreach (Connection connection in connections)
             {
-                if (connection.uri == connectionName)
+                if (connection.uri == connectionUri)
                 {
                     return true;
                 }
@@ -344,19 +343,19 @@ namespace DatabaseLinker
             clone.server = this.server;
             clone.database = this.database;
 
-            foreach (Relation obj in this.Relations)
+            foreach (Relation relation in this.Relations)
             {
-                clone.Relations.Add((Relation)obj.Clone());
+                clone.Relations.Add((Relation)relation.Clone());
             }
 
-            foreach (Column obj in this.Columns)
+            foreach (Column column in this.Columns)
             {
-                clone.Columns.Add((Column)obj.Clone());
+                clone.Columns.Add((Column)column.Clone());
             }
 
-            foreach (TopicTitle obj in this.TopicTitles)
+            foreach (TopicTitle topicTitle in this.TopicTitles)
             {
-                clone.TopicTitles.Add((TopicTitle)obj.Clone());
+                clone.TopicTitles.Add((TopicTitle)topicTitle.Clone());
             }
 
             foreach (string table in this.Tables)

@@ -128,15 +128,15 @@ namespace DatabaseLinker
         {
             if (schemaType != null)
             {
-                Boolean result = HasSchemaType(Component.schemaTypes, schemaType.uri);
-                if (!result)
+                Boolean containsSchemaType = HasSchemaType(Component.schemaTypes, schemaType.uri);
+                if (!containsSchemaType)
                 {
                     Component.schemaTypes.Add(schemaType);
                     // The file name is built from name, so two schemas with different uris but the
                     // same name write to the same file.
                     if (save) SaveSchemaType(schemaType, Utility.UserDir + DatabaseLinker.FolderSchemaType + "\\" + schemaType.name + DatabaseLinker.ExtensionSchemaType);
                 }
-                return !result;
+                return !containsSchemaType;
             }
             return false;
         }
@@ -178,21 +178,18 @@ namespace DatabaseLinker
             return schemaType;
         }
 
-        /// <summary>
-        /// Despite the parameter name, this matches on uri, not name.
-        /// </summary>
-        public static SchemaType GetSchemaType(String schemaTypeName)
+        public static SchemaType GetSchemaType(String schemaTypeUri)
         {
             foreach (SchemaType schemaType in Component.schemaTypes)
-                if (schemaType.uri == schemaTypeName) return schemaType;
+                if (schemaType.uri == schemaTypeUri) return schemaType;
             return null;
         }
 
 
-        public static Boolean HasSchemaType(List<SchemaType> schemaTypes, String schemaTypeName)
+        public static Boolean HasSchemaType(List<SchemaType> schemaTypes, String schemaTypeUri)
         {
             foreach (SchemaType schemaType in schemaTypes)
-                if (schemaType.uri == schemaTypeName) return true;
+                if (schemaType.uri == schemaTypeUri) return true;
             return false;
         }
 
