@@ -150,7 +150,7 @@ internal abstract partial class BusinessType : IDisposable
         // Tables with a primary key get the identifier prefix, which later decides whether topic
         // editing may be allowed.
         string uri = results.PrimaryKey.Length != 0 ? DatabaseLinker.UriBusinessTypeIdentifier : DatabaseLinker.UriBusinessTypeNoIdentifier;
-        string sortedColumnNames = string.Empty;
+        string columnNames = string.Empty;
 
         foreach (DataColumn column in results.Columns)
         {
@@ -167,13 +167,13 @@ internal abstract partial class BusinessType : IDisposable
                 {
                     suffix = Utility.CheckColumns(columns, column.ColumnName) ? "/Basic/" : "/";
                 }
-                sortedColumnNames += column.ColumnName + suffix;
+                columnNames += column.ColumnName + suffix;
             }
         }
 
         // The connection prefix is stripped so only its distinguishing part goes into the type
         // URI.
-        return uri + "." + connection.uri.Replace(DatabaseLinker.UriConnection + ".", string.Empty) + "." + Utility.CreateHash(sortedColumnNames);
+        return uri + "." + connection.uri.Replace(DatabaseLinker.UriConnection + ".", string.Empty) + "." + Utility.CreateHash(columnNames);
     }
 
     public static string CreateBusinessTypeUri(Topic topic, DataColumn[] columns, bool excludeConfig)

@@ -19,7 +19,7 @@ namespace DatabaseLinker
 
         public BusinessTypeRelation(Topic topic)
         {
-            CreateBusinessType(topic.BusinessTopic.BusinessTypeUri, (String) topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeConnectionUri));
+            CreateBusinessType(topic.BusinessTopic.BusinessTypeUri, topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeConnectionUri));
             CheckConnection(topic, false);
         }
 
@@ -129,27 +129,26 @@ namespace DatabaseLinker
 
         private void SetRelation(Topic topic)
         {
-            String connectionUri = (String)topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeConnectionUri);
+            String connectionUri = topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeConnectionUri);
             Connection connection = Connection.GetConnection(connectionUri);
             ControlStrips.RemoveAllControlStrips(topic);
-            if (connection != null && connection.ContainsRelationBothWays((String) topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeTable)))
+            if (connection != null && connection.ContainsRelationBothWays(topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeTable)))
             {
-                SchemaType type = SchemaType.GetSchemaType(connection.type);
                 // Get values from topic
-                String currentConnectionUri = (String)topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeConnectionUri);
-                String currentServer = (String)topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeServer);
-                String currentDatabase = (String)topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeDatabase);
-                String currentTable = (String)topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeTable);
-                DataTable currentResults = Utility.GetTable((String)topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeData));
+                String currentConnectionUri = topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeConnectionUri);
+                String currentServer = topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeServer);
+                String currentDatabase = topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeDatabase);
+                String currentTable = topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeTable);
+                DataTable currentResults = Utility.GetTable(topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeData));
 
                 if (topic.ParentTopic != null && topic.ParentTopic.ContainsAttributesNamespace(DatabaseLinker.Uri))
                 {
                     // Get values from parent topic
-                    String parentConnectionUri = (String)topic.ParentTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeConnectionUri);
-                    String parentServer = (String)topic.ParentTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeServer);
-                    String parentDatabase = (String)topic.ParentTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeDatabase);
-                    String parentTable = (String)topic.ParentTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeTable);
-                    DataTable parentResults = Utility.GetTable((String)topic.ParentTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeData));
+                    String parentConnectionUri = topic.ParentTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeConnectionUri);
+                    String parentServer = topic.ParentTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeServer);
+                    String parentDatabase = topic.ParentTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeDatabase);
+                    String parentTable = topic.ParentTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeTable);
+                    DataTable parentResults = Utility.GetTable(topic.ParentTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeData));
 
                     // Set strong or potential relation
                     if (parentConnectionUri == currentConnectionUri && parentServer == currentServer && parentDatabase == currentDatabase && parentTable == currentTable)
@@ -173,7 +172,7 @@ namespace DatabaseLinker
         /// Stores the row as a one-row XML table with schema, so it can be read back with its
         /// column types for later comparison.
         /// </summary>
-        private Topic CreateNewTopic(Topic _topic, DataRow row, String uri, String table)
+        private Topic CreateNewTopic(Topic parentTopic, DataRow row, String uri, String table)
         {
             DataSet dataSet = new DataSet();
             StringWriter sw = new StringWriter();
@@ -181,7 +180,7 @@ namespace DatabaseLinker
             dataSet.Tables[0].Rows.Add(row.ItemArray);
             dataSet.WriteXml(sw, XmlWriteMode.WriteSchema);
 
-            Topic topic = _topic.AddSubTopic(table);
+            Topic topic = parentTopic.AddSubTopic(table);
             CustomAttributes attributes = topic.GetAttributes(DatabaseLinker.Uri);
             attributes.SetAttributeValue(DatabaseLinker.AttributeBusinessTypeUri, uri);
             attributes.SetAttributeValue(DatabaseLinker.AttributeConnectionUri, _connection.uri);
@@ -193,14 +192,14 @@ namespace DatabaseLinker
             attributes.SetAttributeValue(DatabaseLinker.AttributeData, sw.ToString());
             // The parent guid links the subtopic to the topic that created it, so later refreshes
             // can find it.
-            attributes.SetAttributeValue(DatabaseLinker.AttributeParentGuid, _topic.Guid);
+            attributes.SetAttributeValue(DatabaseLinker.AttributeParentGuid, parentTopic.Guid);
             topic.BusinessTopic.BusinessTypeUri = uri;
             return (topic);
         }
 
         private Boolean CheckCount(Topic topic, int count)
         {
-            String topicCount = (String)topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeCount);
+            String topicCount = topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeCount);
             if (topicCount == count.ToString())
             {
                 return (true);
@@ -216,7 +215,7 @@ namespace DatabaseLinker
         /// </summary>
         private Boolean CheckData(Topic topic, DataTable table, int row)
         {
-            DataTable topicResults = Utility.GetTable((String)topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeData));
+            DataTable topicResults = Utility.GetTable(topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeData));
             for (int c = 0; c < topicResults.Columns.Count; c++)
             {
                 if (topicResults.Rows[0][topicResults.Columns[c].ColumnName].ToString() != _results.DefaultView[row].Row[topicResults.Columns[c].ColumnName].ToString())
@@ -236,9 +235,9 @@ namespace DatabaseLinker
             {
                 // AllSubTopics may include deeper descendants; the parent guid keeps only children
                 // created under this topic.
-                if ((String)sub.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeParentGuid) == topic.Guid)
+                if (sub.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeParentGuid) == topic.Guid)
                 {
-                    DataTable subTopicResults = Utility.GetTable((String)sub.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeData));
+                    DataTable subTopicResults = Utility.GetTable(sub.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeData));
                     bool isEqual = true;
                     for (int c = 0; c < table.PrimaryKey.Length; c++)
                     {
@@ -264,9 +263,9 @@ namespace DatabaseLinker
         {
             foreach (Topic sub in topic.AllSubTopics)
             {
-                if ((String)sub.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeParentGuid) == topic.Guid)
+                if (sub.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeParentGuid) == topic.Guid)
                 {
-                    DataTable subTopicResults = Utility.GetTable((String)sub.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeData));
+                    DataTable subTopicResults = Utility.GetTable(sub.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeData));
                     bool isEqual = true;
                     for (int c = 0; c < subTopicResults.Columns.Count; c++)
                     {
@@ -291,22 +290,22 @@ namespace DatabaseLinker
         /// </summary>
         private int GetCount(DataTable results, int row)
         {
-            int c = 0;
-            foreach (DataRow rowX in results.Rows)
+            int equalCount = 0;
+            foreach (DataRow otherRow in results.Rows)
             {
                 bool isEqual = true;
                 for (int i = 0; i < results.Columns.Count; i++)
                 {
                     // row is a DefaultView index, as the callers pass it.
-                    if (results.DefaultView[row].Row[results.Columns[i].ColumnName].ToString() != rowX[results.Columns[i].ColumnName].ToString())
+                    if (results.DefaultView[row].Row[results.Columns[i].ColumnName].ToString() != otherRow[results.Columns[i].ColumnName].ToString())
                     {
                         isEqual = false;
                         break;
                     }
                 }
-                if (isEqual) c++;
+                if (isEqual) equalCount++;
             }
-            return (c);
+            return (equalCount);
         }
 
         private void ApplyRowFilter(DataTable results, String searchTerm)
@@ -343,7 +342,6 @@ namespace DatabaseLinker
                             // matching the columns left out of the topic title.
                             if (!Utility.IsPrimaryKey(column.ColumnName, results) && column.DataType != typeof(SByte) && column.DataType != typeof(Byte[]) && column.DataType != typeof(Byte))
                             {
-                                int c = 1;
                                 foreach (DataRow row in copyOfResults.Rows)
                                 {
                                     // A row already matched by an earlier column for this word is
@@ -360,7 +358,6 @@ namespace DatabaseLinker
 
                                         }
                                     }
-                                    c++;
                                 }
                             }
                         }
@@ -427,7 +424,7 @@ namespace DatabaseLinker
 
             // Defaults are written only on the first add; the Exists flag keeps later adds from
             // resetting start, count and search.
-            if (!((CustomAttributes)pTopic.GetAttributes(DatabaseLinker.Uri)).HasAttribute(AttributeExists))
+            if (!pTopic.GetAttributes(DatabaseLinker.Uri).HasAttribute(AttributeExists))
             {
                 pTopic.DataContainer.CustomProperties.SetCustomPropertyValue(AttributeStart, __start);
                 pTopic.DataContainer.CustomProperties.SetCustomPropertyValue(AttributeCount, Component.settings.CountShownRelationObjects);
@@ -441,7 +438,7 @@ namespace DatabaseLinker
                 pTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributeStart, start.ToString());
                 pTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributeSearch, search);
 
-                pTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributeExists, ((Boolean)true).ToString());
+                pTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(AttributeExists, true.ToString());
 
                 pTopic.BusinessTopic.Refresh();
             }
@@ -455,8 +452,8 @@ namespace DatabaseLinker
                 int start = Convert.ToInt32(pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(AttributeStart).ToString());
                 String search = pTopic.DataContainer.CustomProperties.GetCustomPropertyValue(AttributeSearch).ToString();
 
-                int attributeCount = Convert.ToInt32((String) pTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeCount));
-                int attributeStart = Convert.ToInt32((String) pTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeStart));
+                int attributeCount = Convert.ToInt32(pTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeCount));
+                int attributeStart = Convert.ToInt32(pTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeStart));
                 String attributeSearch = pTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeSearch);
 
                 // Refreshes only when the editor changed start, count or search, which avoids a
@@ -475,8 +472,8 @@ namespace DatabaseLinker
         private void transaction_Execute(Document pDocument)
         {
             Topic topic = pDocument.Selection.PrimaryTopic;
-            String relationUri = (String)topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeRelationUri);
-            String connectionUri = (String)topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeConnectionUri);
+            String relationUri = topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeRelationUri);
+            String connectionUri = topic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeConnectionUri);
             // Strips the command prefix and the connection name from the relation uri to get the
             // relation's own name.
             Relation relation = _connection.GetRelation(relationUri.Replace(UriCommandRelation + "." + connectionUri.Replace(UriConnection + ".", String.Empty) + ".", String.Empty));
@@ -495,7 +492,7 @@ namespace DatabaseLinker
                     {
                         // A subtopic already positioned by an earlier identical row in this pass
                         // keeps its state, so duplicates are only counted once.
-                        if (!((CustomAttributes)sub.GetAttributes(DatabaseLinker.Uri)).HasAttribute(AttributePosition))
+                        if (!sub.GetAttributes(DatabaseLinker.Uri).HasAttribute(AttributePosition))
                         {
                             if (CheckCount(sub, count))
                             {
@@ -554,7 +551,7 @@ namespace DatabaseLinker
             // row and are marked orphaned.
             foreach (Topic sub in topic.AllSubTopics)
             {
-                if ((String)sub.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeParentGuid) == topic.Guid && !((CustomAttributes)sub.GetAttributes(DatabaseLinker.Uri)).HasAttribute(AttributePosition))
+                if (sub.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(AttributeParentGuid) == topic.Guid && !sub.GetAttributes(DatabaseLinker.Uri).HasAttribute(AttributePosition))
                 {
                     sub.BusinessTopic.BusinessTypeVariationUri = UriBusinessTypeVariationOrphan;
                 }

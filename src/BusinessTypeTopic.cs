@@ -58,7 +58,6 @@ internal abstract class BusinessTypeTopic : BusinessType, IDisposable
         Connection connection = Connection.GetConnection(_connectionUri);
         if (connection != null)
         {
-            SchemaType schemaType = SchemaType.GetSchemaType(connection.type);
             foreach (Document aDocument in _application.AllDocuments)
             {
                 foreach (Topic aTopic in aDocument.Range(MmRange.mmRangeAllTopics, true))
@@ -90,7 +89,6 @@ internal abstract class BusinessTypeTopic : BusinessType, IDisposable
         Connection connection = Connection.GetConnection(_connectionUri);
         if (connection != null)
         {
-            SchemaType schemaType = SchemaType.GetSchemaType(connection.type);
             ControlStrips.RemoveControlStrip(topic, Uri);
             if (connection.ContainsRelation(_tableName))
             {
