@@ -31,7 +31,7 @@ namespace DatabaseLinker
         private string _searchTerm;
 
         private int _shownColumns;
-        private int _shownPages;
+        private int _currentPage;
         private int _maxResults;
         private int _shownResults;
         private int _rowIndex;
@@ -41,7 +41,7 @@ namespace DatabaseLinker
 
         private static readonly Color __inactiveText = Color.FromArgb(69, 69, 69);
 
-        private Control _control = new Control();
+        private Control _toolTipControl = new Control();
 
         private Point _mouseRowLocation = new Point();
         private Point _mouseToolTipLocation = new Point();
@@ -111,7 +111,7 @@ namespace DatabaseLinker
         {
             // Initialise variables
             _shownColumns = 2;
-            _shownPages = 1;
+            _currentPage = 1;
             _maxResults = 1;
             _shownResults = 10;
 
@@ -182,7 +182,7 @@ namespace DatabaseLinker
             // page 1 and the tooltips are rebuilt with the new count.
             if (_shownResults != Component.settings.CountShownRecords && !_application.GetTrialExpired())
             {
-                _shownPages = 1;
+                _currentPage = 1;
                 _maxResults = 1;
                 _shownResults = Component.settings.CountShownRecords;
                 toolTip1.SetToolTip(button_Next, string.Format(Properties.Resources.TaskPaneNext, _shownResults));
@@ -244,16 +244,16 @@ namespace DatabaseLinker
 
         private void RefreshGrid(DataColumn[] columns)
         {
-            DataObject settings = new DataObject(_connection, _schemaType)
+            DataObject dataObject = new DataObject(_connection, _schemaType)
             {
                 TableName = comboBox_Table.SelectedItem.ToString(),
                 SearchTerm = _searchTerm != String.Empty ? _searchTerm : String.Empty,
                 Limit = _shownResults,
-                Start = _shownPages
+                Start = _currentPage
             };
-            _results = DataLayer.Search(settings);
+            _results = DataLayer.Search(dataObject);
             _results.TableName = comboBox_Table.SelectedItem.ToString();
-            _maxResults = settings.maxResults;
+            _maxResults = dataObject.maxResults;
             // Mapping, filtering and the grid itself stay off when the search found no records.
             // The query box stays usable while a search term is set, so the search can still be
             // changed.
@@ -285,10 +285,10 @@ namespace DatabaseLinker
         {
             // Record range for the label. For example, page 3 with 10 per page and 25 records
             // shows 21 to 25. Next is then disabled because 30 is not below 25.
-            int fromRecord = _shownPages * _shownResults - _shownResults + 1;
-            int toRecord = (_shownPages * _shownResults) > _maxResults ? _maxResults : _shownPages * _shownResults;
-            button_Next.Enabled = (_shownPages * _shownResults) < _maxResults;
-            button_Previous.Enabled = _shownPages != 1;
+            int fromRecord = _currentPage * _shownResults - _shownResults + 1;
+            int toRecord = (_currentPage * _shownResults) > _maxResults ? _maxResults : _currentPage * _shownResults;
+            button_Next.Enabled = (_currentPage * _shownResults) < _maxResults;
+            button_Previous.Enabled = _currentPage != 1;
             label_ShownRecords.Text = _maxResults > 0 ? 
                 String.Format(Properties.Resources.StringsRecordCount, fromRecord.ToString(), toRecord.ToString(), _maxResults) : 
                 String.Empty;
@@ -397,7 +397,6 @@ namespace DatabaseLinker
                         {
                             if (column.Visible)
                             {
-                                int rowCount = 1;
                                 foreach (DataRow row in changeTable.Rows)
                                 {
                                     // A row already matched by an earlier visible column is not
@@ -414,7 +413,6 @@ namespace DatabaseLinker
                                         }
                                         catch{}
                                     }
-                                    rowCount++;
                                 }
                             }
                         }
@@ -449,16 +447,16 @@ namespace DatabaseLinker
         /// </summary>
         private string GetTopicText(int index)
         {
-            DataRow _Row = _results.DefaultView[index].Row;
-            String draggedTopicText = string.Empty;
+            DataRow dataRow = _results.DefaultView[index].Row;
+            String topicText = string.Empty;
             for (int i = 0; i < dataGridView_Results.Columns.Count; i++)
             {
                 if (dataGridView_Results.Columns[i].Visible)
                 {
-                    draggedTopicText += _Row[i].ToString() + ": ";
+                    topicText += dataRow[i].ToString() + ": ";
                 }
             }
-            return draggedTopicText.Remove(draggedTopicText.Length - 2);
+            return topicText.Remove(topicText.Length - 2);
         }
 
         /// <summary>
@@ -498,8 +496,8 @@ namespace DatabaseLinker
             // DefaultComboBoxItem, so that item can never be queried.
             comboBox_Table.SelectedIndex = comboBox_Table.Items.Add(new DefaultComboBoxItem(Properties.Resources.StringsLoadingTables));
             _schemaType = SchemaType.GetSchemaType(_connection.type);
-            DataObject settings = new DataObject(_connection, _schemaType, SchemaTypeTables);
-            Object[] tables = DataLayer.GetSchemaWithRestrictions(settings);
+            DataObject dataObject = new DataObject(_connection, _schemaType, SchemaTypeTables);
+            Object[] tables = DataLayer.GetSchemaWithRestrictions(dataObject);
             comboBox_Table.Items.Clear();
             if (tables != null)
             {
@@ -575,7 +573,7 @@ namespace DatabaseLinker
                 dataGridView_Results.DataSource = null;
                 dataGridView_Results.Enabled = true;
                 _shownColumns = 2;
-                _shownPages = 1;
+                _currentPage = 1;
                 _maxResults = 1;
                 textBox_Query.Text = String.Empty;
                 textBox_Leave(textBox_Query, null);
@@ -597,7 +595,7 @@ namespace DatabaseLinker
             _searchTerm = textBox_Query.ForeColor == __inactiveText ? String.Empty : textBox_Query.Text;
             textBox_Filter.Text = String.Empty;
             textBox_Leave(textBox_Filter, null);
-            _shownPages = 1;
+            _currentPage = 1;
             RefreshGrid();
             RefreshLabel();
             RefreshColumns();
@@ -663,8 +661,7 @@ namespace DatabaseLinker
 
         private void button_AddConnection_Click(object sender, EventArgs e)
         {
-            DialogConnections dialog = new DialogConnections();
-            dialog.ShowDialog();
+            new DialogConnections().ShowDialog();
         }
 
         private void button_Configuration_Click(object sender, EventArgs e)
@@ -677,7 +674,7 @@ namespace DatabaseLinker
             Cursor = Cursors.WaitCursor;
             // Advances only while earlier pages hold fewer records than the total. The grid is
             // then queried again with the page as the start, keeping the columns the user chose.
-            _shownPages = (_shownPages * _shownResults) < _maxResults ? _shownPages + 1 : _shownPages;
+            _currentPage = (_currentPage * _shownResults) < _maxResults ? _currentPage + 1 : _currentPage;
             RefreshGrid(GetVisibleColumns());
             RefreshLabel();
             Cursor = Cursors.Default;
@@ -687,7 +684,7 @@ namespace DatabaseLinker
         {
             Cursor = Cursors.WaitCursor;
             // Page numbers start at 1 and never go below it.
-            _shownPages = _shownPages == 1 ? _shownPages : _shownPages - 1;
+            _currentPage = _currentPage == 1 ? _currentPage : _currentPage - 1;
             RefreshGrid(GetVisibleColumns());
             RefreshLabel();
             Cursor = Cursors.Default;
@@ -861,9 +858,9 @@ namespace DatabaseLinker
                         selectedRows.Add(dataGridView_Results.Rows[_rowIndex]);
                     }
 
-                    foreach (DataGridViewRow _row in selectedRows)
+                    foreach (DataGridViewRow gridRow in selectedRows)
                     {
-                        dataGridView_Results.Rows[_row.Index].Selected = true;
+                        dataGridView_Results.Rows[gridRow.Index].Selected = true;
                     }
                     dataGridView_Results.DoDragDrop(DragAndDropObject(), DragDropEffects.Copy);
                     // Runs after DoDragDrop returns, once the drop has finished.
@@ -879,14 +876,14 @@ namespace DatabaseLinker
         private string DragAndDropObject()
         {
             string draggedTopicText = "";
-            foreach (DataGridViewRow _row in selectedRows)
+            foreach (DataGridViewRow gridRow in selectedRows)
             {
-                DataRow _Row = _results.DefaultView[_row.Index].Row;
+                DataRow dataRow = _results.DefaultView[gridRow.Index].Row;
                 for (int i = 0; i < dataGridView_Results.Columns.Count; i++)
                 {
                     if (dataGridView_Results.Columns[i].Visible)
                     {
-                        draggedTopicText += _Row[i].ToString() + ": ";
+                        draggedTopicText += dataRow[i].ToString() + ": ";
                     }
                 }
                 draggedTopicText = selectedRows.Count > 1 ? draggedTopicText.Remove(draggedTopicText.Length - 2) + "\n" : draggedTopicText.Remove(draggedTopicText.Length - 2);
@@ -918,11 +915,11 @@ namespace DatabaseLinker
             Control control = panel1.GetChildAtPoint(e.Location);
             if (control != null && !control.Enabled)
             {
-                foreach (Control _control in controls)
+                foreach (Control listedControl in controls)
                 {
-                    if (control == _control && !_shown)
+                    if (control == listedControl && !_shown)
                     {
-                        this._control = _control;
+                        _toolTipControl = listedControl;
                         _mouseToolTipLocation = e.Location;
                         _toolTipTimer.Start();
                     }
@@ -932,9 +929,9 @@ namespace DatabaseLinker
             {
                 _toolTipTimer.Stop();
                 _tickCount = 0;
-                foreach (Control _control in controls)
+                foreach (Control listedControl in controls)
                 {
-                    toolTip1.Hide(_control);
+                    toolTip1.Hide(listedControl);
                     _shown = false;
                 }
             }
@@ -947,11 +944,10 @@ namespace DatabaseLinker
             if (_tickCount == 1)
             {
                 // The panel mouse position is converted into coordinates relative to the control.
-                int x = _mouseToolTipLocation.X - _control.Location.X;
-                int y = _mouseToolTipLocation.Y - _control.Location.Y;
-                int g = (Environment.OSVersion.Version.Major == 6) ? 14 : 11; // size of the mouse cursor
-                string tooltipText = toolTip1.GetToolTip(_control);
-                toolTip1.Show(tooltipText, _control, x, y + Cursors.Default.Size.Height - g, toolTip1.AutoPopDelay);
+                int x = _mouseToolTipLocation.X - _toolTipControl.Location.X;
+                int y = _mouseToolTipLocation.Y - _toolTipControl.Location.Y;
+                int cursorOffset = (Environment.OSVersion.Version.Major == 6) ? 14 : 11; // size of the mouse cursor
+                toolTip1.Show(toolTip1.GetToolTip(_toolTipControl), _toolTipControl, x, y + Cursors.Default.Size.Height - cursorOffset, toolTip1.AutoPopDelay);
                 _shown = true;
             }
         }
@@ -964,12 +960,12 @@ namespace DatabaseLinker
 
         private void currentTopicToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            AddTopicsToMapTransaction(((Document)_application.ActiveDocument).Selection.PrimaryTopic, ((ToolStripMenuItem)sender).Tag.ToString());
+            AddTopicsToMapTransaction(_application.ActiveDocument.Selection.PrimaryTopic, ((ToolStripMenuItem)sender).Tag.ToString());
         }
 
         private void centralTopicToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            AddTopicsToMapTransaction(((Document)_application.ActiveDocument).CentralTopic, ((ToolStripMenuItem)sender).Tag.ToString());
+            AddTopicsToMapTransaction(_application.ActiveDocument.CentralTopic, ((ToolStripMenuItem)sender).Tag.ToString());
         }
 
         private void refreshTableToolStripMenuItem_Click(object sender, EventArgs e)
@@ -988,7 +984,7 @@ namespace DatabaseLinker
             bool showCentralTopic = showAddAll && _application.ActiveDocument != null;
             // Adding under the current topic needs an active document with a selected topic. The
             // "selection" entries also need selected grid rows.
-            bool showCurrentTopc = showCentralTopic && ((Document)_application.ActiveDocument).Selection.HasTopic;
+            bool showCurrentTopc = showCentralTopic && _application.ActiveDocument.Selection.HasTopic;
             bool showAddSelected = dataGridView_Results.SelectedRows.Count > 0;
 
             selectionNewMapToolStripMenuItem.Enabled = showAddAll && showAddSelected;
