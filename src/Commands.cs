@@ -148,8 +148,8 @@ namespace DatabaseLinker
             // A topic with no custom properties gets no subtopics but is still unlinked.
             foreach (CustomProperty customProperty in topic.DataContainer.CustomProperties.CustomPropertyCollection)
             {
-                Topic temp = topic.AddSubTopic(customProperty.CustomPropertyName);
-                temp.AddSubTopic(customProperty.Value.ToString());
+                Topic nameTopic = topic.AddSubTopic(customProperty.CustomPropertyName);
+                nameTopic.AddSubTopic(customProperty.Value.ToString());
             }
 
             // The strip is removed while the old URI is still set; clearing the URI first would

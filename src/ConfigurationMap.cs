@@ -52,13 +52,13 @@ namespace DatabaseLinker
         /// both match, or null. Matching on the attribute keeps a table and a column with the same
         /// name apart.
         /// </summary>
-        Topic GetTopic(string topicText, Topic topic, string attribute)
+        Topic GetTopic(string topicText, Topic parentTopic, string uri)
         {
             // A parent that was not found has no subtopics to look in.
-            if (topic == null) return null;
-            foreach (Topic subTopic in topic.AllSubTopics)
+            if (parentTopic == null) return null;
+            foreach (Topic subTopic in parentTopic.AllSubTopics)
             {
-                if (subTopic.Text == topicText && subTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeUri) == attribute)
+                if (subTopic.Text == topicText && subTopic.GetAttributes(DatabaseLinker.Uri).GetAttributeValue(DatabaseLinker.AttributeUri) == uri)
                 {
                     return subTopic;
                 }
@@ -130,7 +130,7 @@ namespace DatabaseLinker
                     // With no callout the name is built from both ends, e.g. "Orders: Id -> Lines:
                     // OrderId". With a callout, index 1 is read, so the interop collection is
                     // treated as one-based here.
-                    relation.relationName = relationship.AllCalloutTopics.Count == 0 ? string.Format("{0}: {1} -> {2}: {3}", relation.primaryTable, relation.primaryKey, relation.foreignTable, relation.foreignKey) : ((Topic)relationship.AllCalloutTopics[1]).Text;
+                    relation.relationName = relationship.AllCalloutTopics.Count == 0 ? string.Format("{0}: {1} -> {2}: {3}", relation.primaryTable, relation.primaryKey, relation.foreignTable, relation.foreignKey) : relationship.AllCalloutTopics[1].Text;
                     // The hash covers primary table, foreign table, primary key and foreign key
                     // joined with no separator, so pairs of names that concatenate to the same
                     // string give the same uri.
@@ -175,22 +175,22 @@ namespace DatabaseLinker
             }
             foreach (string tableName in tableNames)
             {
-                string columns = "";
+                string title = "";
                 foreach (Column column in _connection.Columns)
                 {
                     if (column.tableName == tableName && column.header)
                     {
-                        columns = columns + "[" + column.columnName + "]: ";
+                        title = title + "[" + column.columnName + "]: ";
                     }
                 }
-                if (columns.Length > 0)
+                if (title.Length > 0)
                 {
-                    // Removes the trailing ": " left by the loop, so columns "[Id]: [Name]: "
+                    // Removes the trailing ": " left by the loop, so the title "[Id]: [Name]: "
                     // becomes "[Id]: [Name]". An empty string is left as is, which still yields a
                     // title entry for the table.
-                    columns = columns.Remove(columns.Length - 2);
+                    title = title.Remove(title.Length - 2);
                 }
-                _connection.TopicTitles.Add(new TopicTitle(tableName, columns));
+                _connection.TopicTitles.Add(new TopicTitle(tableName, title));
             }
 
 
@@ -239,7 +239,7 @@ namespace DatabaseLinker
                 return;
             }
 
-            object[] objectArray = DataLayer.GetSchemaWithRestrictions(dataObject);
+            object[] tables = DataLayer.GetSchemaWithRestrictions(dataObject);
 
             // Every control strip is cleared here so that only the marks reapplied from the
             // connection further down remain.
@@ -248,20 +248,20 @@ namespace DatabaseLinker
                 ControlStrips.RemoveAllControlStrips(topic);
             }
 
-            if (objectArray != null)
+            if (tables != null)
             {
-                foreach (object obj in objectArray)
+                foreach (object table in tables)
                 {
-                    Topic tableTopic = GetTopic(obj.ToString(), _document.CentralTopic, DatabaseLinker.UriConfigurationTable);
+                    Topic tableTopic = GetTopic(table.ToString(), _document.CentralTopic, DatabaseLinker.UriConfigurationTable);
                     // Existing topics are reused by name and role, so running this again keeps the
                     // user's layout and adds only topics for new tables or columns.
-                    tableTopic = tableTopic == null ? _document.CentralTopic.AddSubTopic(obj.ToString()) : tableTopic;
+                    tableTopic = tableTopic == null ? _document.CentralTopic.AddSubTopic(table.ToString()) : tableTopic;
                     tableTopic.Title.ReadOnly = true;
                     tableTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(DatabaseLinker.AttributeUri, DatabaseLinker.UriConfigurationTable);
                     tableTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(DatabaseLinker.AttributeDatabase, _document.CentralTopic.Text);
                     tableTopic.GetAttributes(DatabaseLinker.Uri).SetAttributeValue(DatabaseLinker.AttributeTable, tableTopic.Text);
 
-                    dataObject.CurrentTable = new DataTable(obj.ToString());
+                    dataObject.CurrentTable = new DataTable(table.ToString());
                     DataTable dataTable = DataLayer.GetColumns(dataObject);
 
                     foreach (DataColumn dataColumn in dataTable.Columns)

@@ -42,7 +42,7 @@ public class Connect: IDTExtensibility2
             Application mindManager = (Application)application;
             // Topic-type names and menu captions come from localized resources, so the UI culture
             // must be switched to the host's language before the component builds them.
-            System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(((IApplication)mindManager).MindManagerLanguage);
+            System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(mindManager.MindManagerLanguage);
             // Construction happens inside the try so a failure is reported through HandleError
             // instead of escaping into the host's load sequence.
             _component = new Component(mindManager);

@@ -97,8 +97,7 @@ namespace DatabaseLinker
                         {
                             // This Document is the add-in's own type, holding a title and guid.
                             // The guid is used to find the map again when the dialog closes.
-                            Document map = new Document(document.CentralTopic.Text, document.Guid);
-                            listBox_Maps.Items.Add(map);
+                            listBox_Maps.Items.Add(new Document(document.CentralTopic.Text, document.Guid));
                             // Stops at the first match so each map is listed once.
                             break;
                         }

@@ -139,9 +139,8 @@ namespace DatabaseLinker
                         // connection URI with its leading connection prefix and dot removed, plus
                         // the configuration map extension. A save only counts when the document's
                         // full name is this path; letter case is ignored, as in Windows paths.
-                        string baseDataFile = Utility.UserDir + DatabaseLinker.FolderConnection + @"\" + connection.uri.Replace(DatabaseLinker.UriConnection + ".", string.Empty) + DatabaseLinker.ExtensionConfigurationMap;
-                        string fileName = document.FullName;
-                        if (string.Equals(baseDataFile, fileName, StringComparison.OrdinalIgnoreCase))
+                        string expectedFileName = Utility.UserDir + DatabaseLinker.FolderConnection + @"\" + connection.uri.Replace(DatabaseLinker.UriConnection + ".", string.Empty) + DatabaseLinker.ExtensionConfigurationMap;
+                        if (string.Equals(expectedFileName, document.FullName, StringComparison.OrdinalIgnoreCase))
                         {
                             configurationMap.SaveConfigurationMap();
                         }

@@ -37,7 +37,7 @@ namespace DatabaseLinker
         /// Any failure, such as a bad path or access being denied, shows a warning and returns
         /// without saving.
         /// </summary>
-        public static void SaveSettings(Settings options, string fileName)
+        public static void SaveSettings(Settings settings, string fileName)
         {
             try
             {
@@ -45,7 +45,7 @@ namespace DatabaseLinker
                 // StreamWriter overwrites an existing file; if Serialize throws, the writer is not
                 // closed and the file can stay open until it is collected.
                 TextWriter writer = new StreamWriter(fileName);
-                serializer.Serialize(writer, options);
+                serializer.Serialize(writer, settings);
                 writer.Close();
             }
             catch

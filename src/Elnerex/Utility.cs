@@ -42,8 +42,7 @@ namespace Elnerex
 				{
 						get
 						{
-								string userDir = DatabaseLinker.Component.application.GetPath(Elnerex.MindManager.Interop.MmDirectory.mmDirectoryUser) + @"\Database Linker\";
-								return userDir;
+								return DatabaseLinker.Component.application.GetPath(Elnerex.MindManager.Interop.MmDirectory.mmDirectoryUser) + @"\Database Linker\";
 						}
 				}
 
@@ -70,8 +69,8 @@ namespace Elnerex
 				{
 						try
 						{
-								Object key = Registry.CurrentUser.OpenSubKey(__registryKey, false).GetValue(name);
-								if (key == null || overwrite)
+								Object currentValue = Registry.CurrentUser.OpenSubKey(__registryKey, false).GetValue(name);
+								if (currentValue == null || overwrite)
 								{
 										Registry.CurrentUser.OpenSubKey(__registryKey, true).SetValue(name, value, RegistryValueKind.DWord);
 								}
@@ -120,9 +119,9 @@ namespace Elnerex
 								Utility.ShowWarning(Resources.ErrorFolderCreation);
 						}
 				}
-				public static void HandleError(Exception se)
+				public static void HandleError(Exception exception)
 				{
-						string message = string.Format("{0}\n{1}", se.Message, se.StackTrace);
+						string message = string.Format("{0}\n{1}", exception.Message, exception.StackTrace);
 						MessageBox.Show(null, message, AssemblyTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 
@@ -384,39 +383,39 @@ namespace Elnerex
 						schemaType[DatabaseLinker.DatabaseLinker.SchemaTypeIndexes].Restrictions.Sort();
 						for (int i = 0; i < schemaType[DatabaseLinker.DatabaseLinker.SchemaTypeIndexes].Restrictions.Count; i++)
 						{
-								bool bFirst = false;
-								bool bOrSet = false;
-								bool bOrEnd = false;
+								bool isMultiple = false;
+								bool isFirst = false;
+								bool isLast = false;
 
-								Restriction.CheckRestriction(schemaType[DatabaseLinker.DatabaseLinker.SchemaTypeIndexes].Restrictions, i, out bFirst, out bOrSet, out bOrEnd);
+								Restriction.CheckRestriction(schemaType[DatabaseLinker.DatabaseLinker.SchemaTypeIndexes].Restrictions, i, out isMultiple, out isFirst, out isLast);
 								Restriction restriction = schemaType[DatabaseLinker.DatabaseLinker.SchemaTypeIndexes].Restrictions[i];
 								string likeString = schemaType[DatabaseLinker.DatabaseLinker.SchemaTypeIndexes].Restrictions[i].like ? " LIKE " : " = ";
 
-								if (bOrSet)
+								if (isFirst)
 								{
-										if (bFirst)
+										if (isMultiple)
 										{
 												rowFilter = rowFilter + "( " + restriction.columnName + likeString + "'" + restriction.columnValue + "' OR ";
 										}
 								}
 
-								if (!bOrSet && !bOrEnd)
+								if (!isFirst && !isLast)
 								{
-										if (bFirst)
+										if (isMultiple)
 										{
 												rowFilter = rowFilter + restriction.columnName + likeString + "'" + restriction.columnValue + "' OR ";
 										}
 								}
 
-								if (bOrEnd)
+								if (isLast)
 								{
-										if (bFirst)
+										if (isMultiple)
 										{
 												rowFilter = rowFilter + restriction.columnName + likeString + "'" + restriction.columnValue + "' ) AND ";
 										}
 								}
 
-								if (!bFirst)
+								if (!isMultiple)
 								{
 										rowFilter = rowFilter + restriction.columnName + likeString + "'" + restriction.columnValue + "' AND ";
 								}
@@ -491,9 +490,9 @@ namespace Elnerex
 				public static bool CompareBusinessTopicUri(MindManager.Interop.Topic topic, string uri)
 				{
 						MindManager.Interop.BusinessTopic businessTopic = topic.BusinessTopic;
-						bool flag = businessTopic.BusinessTypeUri == uri;
+						bool isSameUri = businessTopic.BusinessTypeUri == uri;
 						Release(businessTopic);
-						return flag;
+						return isSameUri;
 				}
 
 				#endregion Custom Attributes Utilities
