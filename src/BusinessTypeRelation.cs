@@ -82,7 +82,7 @@ namespace DatabaseLinker
         /// Two keys match only if they have the same length and the same column names and types in
         /// the same order.
         /// </summary>
-        private Boolean CheckPrimaryKeys(DataColumn[] currentPk, DataColumn[] parentPk)
+        private Boolean CheckPrimaryKeys(DataColumn[] parentPk, DataColumn[] currentPk)
         {
             if (currentPk.Length == parentPk.Length)
             {
